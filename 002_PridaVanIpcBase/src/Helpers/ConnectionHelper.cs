@@ -1,0 +1,15 @@
+/*
+ * Checks the machine's active UDP listeners and returns true only when exactly one of them matches
+ * the given port.
+ */
+using System.Linq;
+using System.Net.NetworkInformation;
+
+namespace PridaVan.Ipc.Base.Helpers
+{
+    public static class ConnectionHelper
+    {
+        public static bool IsUdpPortTaken(int port)
+            => IPGlobalProperties.GetIPGlobalProperties().GetActiveUdpListeners().Where(p => p.Port == port).Count() == 1;
+    }
+}

@@ -1,0 +1,104 @@
+using System.Drawing;
+using Android.Graphics;
+using Paint = global::Android.Graphics.Paint;
+using XamSvg;
+using XamSvg.Shared.Cross;
+
+namespace SchemeHandlers
+{
+	internal class PaintConfigurator : l
+	{
+		/// <summary>
+		/// Indexed by the LineCap value, so the order must match that enum: 0 is round, 1 is
+		/// square, 2 is butt.
+		/// </summary>
+		private static readonly Paint.Cap[] mCapMap = { Paint.Cap.Round, Paint.Cap.Square, Paint.Cap.Butt };
+		/// <summary>
+		/// Indexed by the LineJoin value: 0 is miter, 1 is round, 2 is bevel.
+		/// </summary>
+		private static readonly Paint.Join[] mJoinMap = { Paint.Join.Miter, Paint.Join.Round, Paint.Join.Bevel };
+
+		public PaintConfigurator(ISvgColorMapper pMapper) : base(pMapper)
+		{
+			gu = new Paint();
+			// gz is the current opacity. Starting at 1 leaves the colour alpha unchanged.
+			gz = 1;
+		}
+
+		public Paint GetPaint()
+		{
+			return gu;
+		}
+
+		protected override void SetStyleMode(bool fillPaint)
+		{
+			Paint.Style curStaticStyle = fillPaint ? Paint.Style.Fill : Paint.Style.Stroke;
+
+			// Reset clears every earlier setting, including shader, stroke width, alpha and mask
+			// filter. Options must therefore be applied after this call.
+			gu.Reset();
+			gu.AntiAlias = true;
+			gu.SetStyle(curStaticStyle);
+
+			// Reset gradient
+			if (fillPaint) {
+				gv = null;
+			}
+			else {
+				gw = null;
+			}
+		}
+
+		public void ApplyFillShader(RectangleF pBounds)
+		{
+			if (gv == null) {
+				return;
+			}
+
+			gu.SetShader(gv.A(pBounds));
+		}
+
+		public void ApplyStrokeShader(RectangleF pBounds)
+		{
+			if (gw == null) {
+				return;
+			}
+
+			gu.SetShader(gw.A(pBounds));
+		}
+
+		protected override void ApplyStrokeOptions(float? pWidth, LineCap? pLineCap, LineJoin? pLineJoin)
+		{
+			if (pWidth.HasValue)
+				gu.StrokeWidth = pWidth.Value;
+
+			if (pLineCap.HasValue)
+				gu.StrokeCap = mCapMap[(int)pLineCap.Value];
+
+			if (pLineJoin.HasValue)
+				gu.StrokeJoin = mJoinMap[(int)pLineJoin.Value];
+		}
+
+		protected override void ApplyColor(CxColor pColor, bool pFillPaint)
+		{
+			Color color = new Android.Graphics.Color((int)pColor);
+			gu.Color = color;
+			// The colour alpha is scaled by the last opacity. For example, alpha 200 at opacity
+			// 0.5 gives 100.
+			gu.Alpha = (int)(color.A * gz);
+		}
+
+		protected override void ApplyOpacity(float pOpacity)
+		{
+			gz = pOpacity;
+			// This sets alpha from opacity alone, so 0.5 gives 127. A later ApplyColor rescales
+			// the alpha by the colour's own alpha.
+			gu.Alpha = (int)(pOpacity * 255);
+		}
+
+		public BlurEffect CreateBlur(System.Collections.Generic.Dictionary<string, string> pBlurAttributes )
+		{
+			return new BlurEffect(pBlurAttributes);
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using System.Threading;
+using System.Xml;
+
+namespace SchemeHandlers
+{
+	internal class PictureElement : aa
+	{
+		public PictureElement() { }
+
+		public override void Parse(XmlReader xmlReader, CancellationToken cancel)
+		{
+			// A new Picture is created for each parse before the base reads the document, so
+			// earlier recordings are never reused.
+			aq = new Android.Graphics.Picture();
+			base.Parse(xmlReader, cancel);
+		}
+
+		#region base overrides
+
+		public override void Finish()
+		{
+			// Recording must end before the picture can be drawn.
+			aq.EndRecording();
+		}
+
+		#endregion
+	}
+}

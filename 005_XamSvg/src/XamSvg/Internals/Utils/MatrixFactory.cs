@@ -1,0 +1,16 @@
+using XamSvg.Shared.Utils;
+using SchemeHandlers;
+
+namespace XamSvg.Internals.Utils
+{
+	public class MatrixFactory : IMatrixFactory
+	{
+		/// <summary>
+		/// Each call returns a new identity matrix with its own native matrix.
+		/// </summary>
+		public IMatrix Create()
+		{
+			return new PlatformMatrix();
+		}
+	}
+}

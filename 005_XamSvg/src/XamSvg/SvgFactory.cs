@@ -1,0 +1,6 @@
+namespace XamSvg
+{
+	public static class SvgFactory
+	{
+	}
+}
