@@ -14,6 +14,7 @@ namespace PridaVan.Ipc.Messages
 {
     [Message(2)]
     [ProtoContract]
+    [ProtoInclude(100, typeof(ControllerTryRegisterRequest))]
     public class ControllerRegisterRequest
     {
         private string _playerName;

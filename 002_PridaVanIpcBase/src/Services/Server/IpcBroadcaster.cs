@@ -63,7 +63,8 @@ namespace PridaVan.Ipc.Base.Services.Server
                     foreach (var ipAddress in ipAddresses)
                     {
                         var beacon = new NetMQBeacon();
-                        beacon.Configure(_broadcastPort, ipAddress);
+                        // NetMQ finds no interface for 127.0.0.1 (it skips loopback) unless named "loopback".
+                        beacon.Configure(_broadcastPort, ipAddress == "127.0.0.1" ? "loopback" : ipAddress);
                         beacons.Add(ipAddress, beacon);
 
                     }

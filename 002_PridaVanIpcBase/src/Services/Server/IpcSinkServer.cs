@@ -69,8 +69,9 @@ namespace PridaVan.Ipc.Base.Services.Server
                             continue;
                         }
 
-                        byte[] type = msg[0].Buffer;
-                        byte[] data = msg[1].Buffer;
+                        // A push with a topic has it as the first of three frames; type and data are the last two.
+                        byte[] type = msg[msg.FrameCount - 2].Buffer;
+                        byte[] data = msg[msg.FrameCount - 1].Buffer;
 
 
                         if (type.Length == 1)
