@@ -23,7 +23,6 @@ using PridaVan.AndroidController.Abstractions;
 using Timer = System.Timers.Timer;
 using Android.Content.Res;
 using Android.Graphics.Drawables;
-using PridaVan.AndroidController.Abstractions.Enums.GamePads;
 using PridaVan.AndroidController.Abstractions.Enums;
 using PridaVan.AndroidController.Controllers;
 using PridaVan.AndroidController.Fragments;

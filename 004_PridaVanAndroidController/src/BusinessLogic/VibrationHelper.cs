@@ -11,7 +11,6 @@ namespace PridaVan.AndroidController.BusinessLogic
     using Android.Telephony;
 
     using PridaVan.AndroidController.Abstractions;
-    using PridaVan.AndroidController.Activities;
     using PridaVan.AndroidController.Fragments.Other;
     using PridaVan.Common;
 
