@@ -9,6 +9,7 @@
  */
 using System;
 using System.Threading.Tasks;
+using Android.App;
 using Android.Content.PM;
 using Android.OS;
 using Android.Support.V4.Content;
@@ -27,7 +28,6 @@ using PridaVan.AndroidController.Abstractions.Enums;
 using PridaVan.AndroidController.Controllers;
 using PridaVan.AndroidController.Fragments;
 using PridaVan.AndroidController.Fragments.GamePads.Data;
-using Android.Media;
 using PridaVan.AndroidController.Extensions;
 using PridaVan.Ipc.Base.Services;
 using Autofac;
@@ -116,7 +116,7 @@ namespace PridaVan.AndroidController
         protected override void OnStop()
         {
             // Disconnects as soon as the activity is no longer visible, before base.OnStop runs.
-            _appStateModel.Disconnect(immediately: true);
+            _appStateModel.Disconnect(updateListeners: true);
             base.OnStop();
         }
 

@@ -53,11 +53,11 @@ namespace PridaVan.AndroidController.BusinessLogic
             switch (CrossDeviceInfo.Current.Platform)
             {
                 case Plugin.DeviceInfo.Abstractions.Platform.Android:
-                    return ClientType.AndroidMobileDev;
+                    return ClientType.Android;
                 case Plugin.DeviceInfo.Abstractions.Platform.iOS:
-                    return ClientType.AppleMobileDev;
+                    return ClientType.IOS;
                 default:
-                    return ClientType.OtherDev;
+                    return ClientType.Other;
             }
         }
 

@@ -8,7 +8,6 @@ namespace PridaVan.AndroidController.BusinessLogic
 {
     using System;
     using System.Threading.Tasks;
-    using Android.Telephony;
 
     using PridaVan.AndroidController.Abstractions;
     using PridaVan.AndroidController.Fragments.Other;

@@ -58,16 +58,16 @@ namespace PridaVan.AndroidController.Controllers
             switch ((sender as Button).Id)
             {
                 case Resource.Id.buttonUpCustomButton:
-                    buttonType = ButtonType.DpadUp;
+                    buttonType = ButtonType.Up;
                     break;
                 case Resource.Id.buttonDownCustomButton:
-                    buttonType = ButtonType.DpadDown;
+                    buttonType = ButtonType.Down;
                     break;
                 case Resource.Id.buttonLeftCustomButton:
-                    buttonType = ButtonType.DpadLeft;
+                    buttonType = ButtonType.Left;
                     break;
                 case Resource.Id.buttonRightCustomButton:
-                    buttonType = ButtonType.DpadRight;
+                    buttonType = ButtonType.Right;
                     break;
                 default:
                     return;

@@ -75,10 +75,10 @@ namespace PridaVan.AndroidController.Controllers
             switch ((sender as Button).Id)
             {
                 case Resource.Id.buttonLeftStickCustomButton:
-                    buttonType = ButtonType.LeftStick;
+                    buttonType = ButtonType.JoystickLeft;
                     break;
                 case Resource.Id.buttonRightStickCustomButton:
-                    buttonType = ButtonType.RightStick;
+                    buttonType = ButtonType.JoystickRight;
                     break;
                 default:
                     return;

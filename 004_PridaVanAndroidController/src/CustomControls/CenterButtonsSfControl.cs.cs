@@ -26,7 +26,6 @@ using Android.Text;
 using Android.Util;
 using Android.Support.V4.Content;
 using Plugin.CurrentActivity;
-using Android.Text.Method;
 
 namespace PridaVan.AndroidController.CustomControls
 {

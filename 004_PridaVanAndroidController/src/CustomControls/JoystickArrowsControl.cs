@@ -213,7 +213,7 @@ namespace PridaVan.AndroidController.CustomControls
             }
             else if(angle > 23 && angle < 67)
             {
-                var state = ArrowType.UpRight;
+                var state = ArrowType.Up | ArrowType.Right;
                 if(_currentState == state) return;
 
                 _currentState = state;
@@ -221,14 +221,14 @@ namespace PridaVan.AndroidController.CustomControls
             }
             else if(angle >= 67 && angle <= 113)
             {
-                if(_currentState == ArrowType.Rigth) return;
+                if(_currentState == ArrowType.Right) return;
 
-                _currentState = ArrowType.Rigth;
+                _currentState = ArrowType.Right;
                 changed = true;
             }
             else if(angle > 113 && angle < 157)
             {
-                var state = ArrowType.DownRight;
+                var state = ArrowType.Down | ArrowType.Right;
 
                 if(_currentState == state) return;
                 _currentState = state;
@@ -244,7 +244,7 @@ namespace PridaVan.AndroidController.CustomControls
             }
             else if(angle > 203 && angle < 247)
             {
-                var state = ArrowType.DownLeft;
+                var state = ArrowType.Down | ArrowType.Left;
 
                 if(_currentState == state) return;
                 _currentState = state;
@@ -260,7 +260,7 @@ namespace PridaVan.AndroidController.CustomControls
             }
             else
             {
-                var state = ArrowType.UpLeft;
+                var state = ArrowType.Up | ArrowType.Left;
 
                 if(_currentState == state) return;
                 _currentState = state;

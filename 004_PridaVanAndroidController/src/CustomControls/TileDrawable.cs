@@ -9,8 +9,6 @@ using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Graphics.Drawables.Shapes;
 using Android.Widget;
-using JavaDoubleType = Java.Lang.Double;
-using JavaFloatType = Java.Lang.Float;
 
 namespace PridaVan.AndroidController.CustomControls
 {

@@ -27,5 +27,7 @@ namespace PridaVan.AndroidController.Enums
         ContactMeButton,
 
         VideosButton,
+
+        NA,
     }
 }
