@@ -59,8 +59,8 @@ namespace PridaVan.AndroidController.CustomControls
             _activePointersStore = App.Container.Resolve<ActivePointersStore>();
             _logger = App.Container.Resolve<ILogger>();
             _childButtons = GetAllChildCustomButtonsRecursive(this);
-            _joystickLeft = FindViewById<JoystickControl>(Resource.Id.joystickLeftLayout);
-            _joystickRight = FindViewById<JoystickControl>(Resource.Id.joystickRightLayout);
+            _joystickLeft = FindViewById<JoystickControl>(Resource.Id.joystickLeftControl);
+            _joystickRight = FindViewById<JoystickControl>(Resource.Id.joystickRightControl);
         }
 
 

@@ -138,6 +138,8 @@ namespace Android.Content.Res
             if (File.Exists(manifest))
             {
                 Manifest = XElement.Load(manifest);
+                var theme = (string)Manifest.Element("application")?.Attribute(XNamespace.Get("http://schemas.android.com/apk/res/android") + "theme");
+                AppTheme.StyleName = theme?.Substring(theme.IndexOf('/') + 1);
             }
             var values = Path.Combine(Directory, "values");
             if (System.IO.Directory.Exists(values))
@@ -197,11 +199,43 @@ namespace Android.Content.Res
 
         public string GetString(int id) => GetValue(id, "string").Value.Replace("\\'", "'").Replace("\\n", "\n");
 
-        /// <summary>Drawables are blank placeholders here; the id must still name one of the app's resources.</summary>
+        /// <summary>
+        /// A drawable from Resources/drawable/NAME.xml (layer-list with item ids, shape with a solid colour);
+        /// any other drawable of the app is a blank placeholder.
+        /// </summary>
         public Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme)
         {
-            GetName(id);
-            return new Android.Graphics.Drawables.ColorDrawable(new Android.Graphics.Color(0));
+            var file = Path.Combine(Directory, "drawable", GetName(id).Name + ".xml");
+            return File.Exists(file) ? Drawable(XElement.Load(file)) : new Android.Graphics.Drawables.ColorDrawable(new Android.Graphics.Color(0));
+        }
+
+        Android.Graphics.Drawables.Drawable Drawable(XElement element)
+        {
+            XNamespace android = "http://schemas.android.com/apk/res/android";
+            switch (element.Name.LocalName)
+            {
+                case "layer-list":
+                    var items = element.Elements("item").ToList();
+                    var layers = new Android.Graphics.Drawables.LayerDrawable(items.Select(i => Drawable(i.Elements().First())).ToArray());
+                    for (var i = 0; i < items.Count; i++)
+                    {
+                        var itemId = (string)items[i].Attribute(android + "id");
+                        var field = itemId == null ? null : ResourceClass?.GetNestedType("Id")?.GetField(itemId.Substring(itemId.IndexOf('/') + 1));
+                        layers.SetId(i, field == null ? -1 : (int)field.GetValue(null));
+                    }
+                    return layers;
+                case "shape":
+                    var shape = new Android.Graphics.Drawables.GradientDrawable();
+                    shape.SetShape((string)element.Attribute(android + "shape") == "oval" ? Android.Graphics.Drawables.GradientDrawable.Oval : Android.Graphics.Drawables.GradientDrawable.Rectangle);
+                    var solid = (string)element.Element("solid")?.Attribute(android + "color");
+                    if (solid != null)
+                    {
+                        shape.SetColor(ParseColor(ResolveReference(solid, "color")));
+                    }
+                    return shape;
+                default:
+                    return new Android.Graphics.Drawables.ColorDrawable(new Android.Graphics.Color(0));
+            }
         }
 
         public int GetColor(int id) => ParseColor(ResolveReference(GetValue(id, "color").Value.Trim(), "color"));

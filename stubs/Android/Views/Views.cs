@@ -216,6 +216,8 @@ namespace Android.Views
             location[1] = y;
         }
 
+        /// <summary>The top view of this view's window.</summary>
+        public View RootView() => Parent is View parent ? parent.RootView() : this;
         public float GetX() => Left + TranslationX;
         public float GetY() => Top + TranslationY;
         public void SetPadding(int left, int top, int right, int bottom) { }
@@ -333,44 +335,60 @@ namespace Android.Views
         }
 
         /// <summary>
-        /// A plain layout: a child takes its XML size in dp or fills this group; children of a vertical or
-        /// horizontal LinearLayout follow one another.
+        /// A plain layout with no overlaps: a child takes its XML size in dp, fills this group (match_parent), or
+        /// wraps its children (a view without children is 100 dp square); children of a LinearLayout follow its
+        /// orientation, those of other groups follow one another in rows.
         /// </summary>
         internal void LayoutChild(View child)
         {
             var index = _children.IndexOf(child);
             var previous = index > 0 ? _children[index - 1] : null;
-            var width = Size(child, "layout_width", Width);
-            var height = Size(child, "layout_height", Height);
-            var left = 0;
-            var top = 0;
-            if (this is Android.Widget.LinearLayout linear && previous != null)
-            {
-                if (linear.Orientation == Android.Widget.Orientation.Vertical)
-                {
-                    top = previous.Top + previous.Height;
-                }
-                else
-                {
-                    left = previous.Left + previous.Width;
-                }
-            }
+            var group = child as ViewGroup;
+            var wrapped = 100 * (int)child.Context.Resources.DisplayMetrics.Density;
+            var width = Size(child, "layout_width", Width, wrapped);
+            var height = Size(child, "layout_height", Height, wrapped);
             child.Measure(MeasureSpec.MakeMeasureSpec(width, 1), MeasureSpec.MakeMeasureSpec(height, 1));
-            child.Layout(left, top, left + child.MeasuredWidth, top + child.MeasuredHeight);
-            if (child is ViewGroup group)
+            child.Layout(0, 0, child.MeasuredWidth, child.MeasuredHeight);
+            if (group != null)
             {
                 foreach (var grandChild in group._children)
                 {
                     group.LayoutChild(grandChild);
                 }
+                if (IsWrap(child, "layout_width") || IsWrap(child, "layout_height"))
+                {
+                    var right = group._children.Select(c => c.Left + c.Width).DefaultIfEmpty(wrapped).Max();
+                    var bottom = group._children.Select(c => c.Top + c.Height).DefaultIfEmpty(wrapped).Max();
+                    child.Layout(0, 0, IsWrap(child, "layout_width") ? right : child.Width, IsWrap(child, "layout_height") ? bottom : child.Height);
+                }
             }
+            int left = 0, top = 0;
+            if (previous != null)
+            {
+                var vertical = this is Android.Widget.LinearLayout linear && linear.Orientation == Android.Widget.Orientation.Vertical;
+                var horizontal = this is Android.Widget.LinearLayout && !vertical;
+                left = vertical ? 0 : previous.Left + previous.Width;
+                top = vertical ? previous.Top + previous.Height : previous.Top;
+                if (!horizontal && !vertical && left + child.Width > Math.Max(Width, child.Width))
+                {
+                    left = 0;
+                    top = _children.Take(index).Max(c => c.Top + c.Height);
+                }
+            }
+            child.Layout(left, top, left + child.Width, top + child.Height);
         }
 
-        static int Size(View child, string attribute, int parentSize)
+        static bool IsWrap(View child, string attribute) => child.Attributes?.GetAttributeValue(null, attribute) == "wrap_content";
+
+        static int Size(View child, string attribute, int parentSize, int wrapped)
         {
             var text = child.Attributes?.GetAttributeValue(null, attribute) ?? "match_parent";
             var number = new string(text.TakeWhile(c => char.IsDigit(c) || c == '.').ToArray());
-            return number.Length > 0 ? (int)(float.Parse(number, System.Globalization.CultureInfo.InvariantCulture) * child.Context.Resources.DisplayMetrics.Density) : parentSize;
+            if (number.Length > 0)
+            {
+                return (int)(float.Parse(number, System.Globalization.CultureInfo.InvariantCulture) * child.Context.Resources.DisplayMetrics.Density);
+            }
+            return text == "wrap_content" && !(child is ViewGroup) ? wrapped : parentSize;
         }
 
         public virtual bool OnInterceptTouchEvent(MotionEvent e) => false;

@@ -1,0 +1,50 @@
+using System.IO;
+using PridaVan.Device;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PridaVan.AndroidController.Tests
+{
+    public class StartTests
+    {
+        /// <summary>A phone with fresh preferences, as after the app's installation.</summary>
+        internal static Phone NewPhone(out string startOutput)
+        {
+            File.Delete(Xamarin.Essentials.Preferences.FilePath);
+            var phone = new Phone();
+            startOutput = phone.Start();
+            return phone;
+        }
+
+        [Fact]
+        public void Start_ShowsTheSelectedGamePadAndTheStartGuide_BackClosesIt_QuitCloses()
+        {
+            using var phone = NewPhone(out var started);
+            Assert.DoesNotContain("error", started);
+
+            var screen = phone.Execute("list");
+            Assert.Contains("PadRootLayout RootLayout", screen);
+            Assert.Contains("joystickLeftControl JoystickControl", screen);
+            Assert.Contains("Start guide", screen);
+
+            phone.Execute("back");
+            Assert.DoesNotContain("Start guide", phone.Execute("list"));
+
+            Assert.Contains("app closed", phone.Execute("quit"));
+        }
+
+        [Fact]
+        public void SecondStart_OfTheSameVersion_ShowsNoStartGuide()
+        {
+            using (var first = NewPhone(out _))
+            {
+                first.Execute("quit");
+            }
+            using var second = new Phone();
+            second.Start();
+            Assert.DoesNotContain("Start guide", second.Execute("list"));
+            second.Execute("quit");
+        }
+    }
+}
