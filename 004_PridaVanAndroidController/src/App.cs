@@ -59,6 +59,7 @@ namespace PridaVan.AndroidController
             base.OnCreate();
             // Registered first, so the callbacks are in place before any activity is created.
             this.RegisterActivityLifecycleCallbacks(this);
+            CrossCurrentActivity.Current.Init(this);
 
             // These two are built here rather than by the container and then registered as
             // instances, so Autofac returns these exact objects to every consumer.

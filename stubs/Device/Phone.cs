@@ -20,7 +20,7 @@ namespace PridaVan.Device
     public sealed class Phone : SynchronizationContext, IDisposable
     {
         public const string Help = "commands: list | tap <view> | touch <view> down|move|up <x> <y> [pointer] | type <view> <text> | back | ad watch|close | wait <ms> | quit\n"
-            + "<view> is an id name (e.g. manualConnectButton) or the number that list printed before the view.";
+            + "<view> is an id name (e.g. manualConnectButton), a view's text (tap takes text with spaces), its type or the number that list printed before the view.";
 
         readonly BlockingCollection<Action> _queue = new BlockingCollection<Action>();
         readonly Thread _thread;
@@ -95,7 +95,16 @@ namespace PridaVan.Device
             return News();
         });
 
-        public string Execute(string line) => Run(() => Command(line.Trim()) + News());
+        /// <summary>Carries out one command on the main thread; wait sleeps here, so the app's posted work runs meanwhile.</summary>
+        public string Execute(string line)
+        {
+            if (line.Trim().StartsWith("wait "))
+            {
+                Thread.Sleep(int.Parse(line.Trim().Substring(5)));
+                return Run(News);
+            }
+            return Run(() => Command(line.Trim()) + News());
+        }
 
         string Command(string line)
         {
@@ -107,7 +116,7 @@ namespace PridaVan.Device
                 case "list":
                     return List();
                 case "tap":
-                    return Tap(Find(words[1]));
+                    return Tap(Find(line.Substring(4).Trim()));
                 case "touch":
                     return Touch(Find(words[1]), words[2], Number(words[3]), Number(words[4]), words.Length > 5 ? int.Parse(words[5]) : 0);
                 case "type":
@@ -127,10 +136,6 @@ namespace PridaVan.Device
                     {
                         ad.Close();
                     }
-                    return string.Empty;
-                case "wait":
-                    _queue.Add(() => { });
-                    Thread.Sleep(int.Parse(words[1]));
                     return string.Empty;
                 case "quit":
                     Activity.PerformPause();
@@ -216,7 +221,7 @@ namespace PridaVan.Device
             {
                 return _listed[index - 1];
             }
-            return Windows().Reverse().SelectMany(w => Walk(w, 0)).Select(v => v.View).FirstOrDefault(v => Name(v) == target)
+            return Windows().Reverse().SelectMany(w => Walk(w, 0)).Select(v => v.View).FirstOrDefault(v => Name(v) == target || v is TextView t && t.Text == target || v.GetType().Name == target)
                 ?? throw new ArgumentException("no visible view " + target);
         }
 

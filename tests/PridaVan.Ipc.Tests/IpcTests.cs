@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using System.Collections.Concurrent;
 using System.Threading;
 using NetMQ;
@@ -176,6 +177,14 @@ namespace PridaVan.Ipc.Tests
                 Assert.Equal("127.0.0.1:5557", dto.RestAddress);
                 Assert.Empty(logger.Errors);
             }
+        }
+
+        [Fact]
+        public void ListenerStoppedRightAfterItsStartStops()
+        {
+            var listener = new IpcBroadcastListener<ServerBroadcastDto>(_serializer, new TestLogger(), 48912, true);
+            listener.StartListenningAsync();
+            Assert.True(Task.Run(listener.Dispose).Wait(TimeSpan.FromSeconds(10)));
         }
 
         [Fact]

@@ -100,7 +100,7 @@ namespace PridaVan.AndroidController.BusinessLogic
                             // Each server gets its own lifetime scope, so the REST client built
                             // for its address is released after one heartbeat.
                             var client = lifetimeScope.Resolve<IIpcRestClient>(new TypedParameter(typeof(string), _gameServers[i].RestAddress));
-                            var isRequestSuccessful = client.TryRequest<HeartbeatRequest>(new HeartbeatRequest(), TimeSpan.FromSeconds(1));
+                            var isRequestSuccessful = client.TryRequest<HeartbeatRequest, HeartbeatResponse>(new HeartbeatRequest(), out _, TimeSpan.FromSeconds(1));
 
                             if (!isRequestSuccessful)
                             {

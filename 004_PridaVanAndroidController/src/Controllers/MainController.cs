@@ -180,12 +180,12 @@ namespace PridaVan.AndroidController.Controllers
         }
 
         /// <summary>
-        /// Returns early before Init has stored the activity; otherwise the UI work is posted to
+        /// Returns early before Init has stored the activity and on a connect; otherwise the UI work is posted to
         /// the main thread through Xamarin.Essentials.
         /// </summary>
         private void AppStateModel_ConnectionStateChanged(object sender, ConnectionStateEventArgs e)
         {
-            if (_activity == null) return;
+            if (_activity == null || e.IsConnected) return;
 
             MainThread.BeginInvokeOnMainThread(() =>
             {

@@ -81,6 +81,8 @@ namespace PridaVan.Ipc.Base.Services.Client
                 if (_receiverThread == null) return;
 
                 _stopCalled = true;
+                // Right after a start the poller may not run yet; Stop must reach it, or Join waits for ever.
+                SpinWait.SpinUntil(() => _poller != null && _poller.IsRunning || !_receiverThread.IsAlive);
                 if (_poller != null && _poller.IsRunning)
                 {
                     _poller.Stop();

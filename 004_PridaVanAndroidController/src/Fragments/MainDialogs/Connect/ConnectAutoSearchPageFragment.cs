@@ -1,6 +1,6 @@
 /*
  * Automatic search page of the connect dialog: while the page is started SerwerListener listens
- * for server broadcasts, and the servers heard are listed through GameServerItemAdapter; while
+ * for server broadcasts, servers that no longer answer a heartbeat are dropped on each start, and the servers heard are listed through GameServerItemAdapter; while
  * none is heard the placeholder list shows instead. Tapping a server tries to connect to it and,
  * on success, opens the free-connection dialog with its address, as the manual page does.
  */
@@ -60,6 +60,7 @@ namespace PridaVan.AndroidController.Fragments.MainDialogs.Connect
             base.OnStart();
             _serwerListener.GameServersListChanged += SerwerListener_GameServersListChanged;
             _serwerListener.StartListenning();
+            _serwerListener.ValidateGamesListAsync();
             ShowServersOrPlaceholder(_serwerListener.GameServers.Count > 0);
         }
 
