@@ -135,6 +135,8 @@ namespace PridaVan.AndroidController
             builder.RegisterType<MivavikLightGamePadData>().AsImplementedInterfaces();
             builder.RegisterType<MivavikDarkGamePadData>().AsImplementedInterfaces();
             builder.RegisterType<JoysticksGamePadData>().AsImplementedInterfaces();
+            builder.RegisterType<RetroPsGamePadData>().AsImplementedInterfaces();
+            builder.RegisterType<PsGamePadData>().AsImplementedInterfaces();
 
             // Each resolve creates a new controller, so separate resolves never share controller
             // state.

@@ -32,7 +32,7 @@ namespace PridaVan.AndroidController.BusinessLogic
 
         public GamePadType SelectedTheme
         {
-            get => GamePadType.MivavikLightGamePad;
+            get => (GamePadType)Preferences.Get(nameof(SelectedTheme), (int)GamePadType.MivavikLightGamePad);
             set => Preferences.Set(nameof(SelectedTheme), (int)value);
         }
 

@@ -335,35 +335,42 @@ namespace Android.Views
         }
 
         /// <summary>
-        /// A plain layout with no overlaps: a child takes its XML size in dp, fills this group (match_parent), or
-        /// wraps its children (a view without children is 100 dp square); children of a LinearLayout follow its
-        /// orientation, those of other groups follow one another in rows.
+        /// A plain layout: a child takes its XML size in dp, fills this group (match_parent; beside siblings in
+        /// rows it wraps instead), or wraps its children (a view without children is 100 dp square); children of
+        /// a FrameLayout lie on one another, a centring LinearLayout's only child sits in its middle, those of a LinearLayout follow its orientation, those of other groups
+        /// follow one another in rows.
         /// </summary>
+        bool _wrapping;
+
         internal void LayoutChild(View child)
         {
             var index = _children.IndexOf(child);
             var previous = index > 0 ? _children[index - 1] : null;
             var group = child as ViewGroup;
             var wrapped = 100 * (int)child.Context.Resources.DisplayMetrics.Density;
-            var width = Size(child, "layout_width", Width, wrapped);
-            var height = Size(child, "layout_height", Height, wrapped);
+            var frame = this is Android.Widget.FrameLayout;
+            var rows = !frame && !(this is Android.Widget.LinearLayout) && _children.Count > 1 || _wrapping;
+            var width = Size(child, "layout_width", rows ? wrapped : Width, wrapped);
+            var height = Size(child, "layout_height", rows ? wrapped : Height, wrapped);
             child.Measure(MeasureSpec.MakeMeasureSpec(width, 1), MeasureSpec.MakeMeasureSpec(height, 1));
             child.Layout(0, 0, child.MeasuredWidth, child.MeasuredHeight);
             if (group != null)
             {
+                bool Wraps(string attribute) => IsWrap(child, attribute) || rows && !char.IsDigit((child.Attributes?.GetAttributeValue(null, attribute) ?? "m")[0]);
+                group._wrapping = Wraps("layout_width") || Wraps("layout_height");
                 foreach (var grandChild in group._children)
                 {
                     group.LayoutChild(grandChild);
                 }
-                if (IsWrap(child, "layout_width") || IsWrap(child, "layout_height"))
+                if (group._wrapping)
                 {
                     var right = group._children.Select(c => c.Left + c.Width).DefaultIfEmpty(wrapped).Max();
                     var bottom = group._children.Select(c => c.Top + c.Height).DefaultIfEmpty(wrapped).Max();
-                    child.Layout(0, 0, IsWrap(child, "layout_width") ? right : child.Width, IsWrap(child, "layout_height") ? bottom : child.Height);
+                    child.Layout(0, 0, Wraps("layout_width") ? right : child.Width, Wraps("layout_height") ? bottom : child.Height);
                 }
             }
             int left = 0, top = 0;
-            if (previous != null)
+            if (previous != null && !frame)
             {
                 var vertical = this is Android.Widget.LinearLayout linear && linear.Orientation == Android.Widget.Orientation.Vertical;
                 var horizontal = this is Android.Widget.LinearLayout && !vertical;
@@ -374,6 +381,11 @@ namespace Android.Views
                     left = 0;
                     top = _children.Take(index).Max(c => c.Top + c.Height);
                 }
+            }
+            if ((this as Android.Widget.LinearLayout)?.Gravity == GravityFlags.Center && _children.Count == 1)
+            {
+                left = (Width - child.Width) / 2;
+                top = (Height - child.Height) / 2;
             }
             child.Layout(left, top, left + child.Width, top + child.Height);
         }

@@ -1,8 +1,8 @@
 /*
  * Theme dialog of the free app: one preview per game pad whose IGamePadData the app registers, the
  * chosen one marked with a SelectedThemeSignControl. Tapping a preview keeps the choice in
- * Options.SelectedTheme and switches the game pad at once. The themes the free app does not
- * register come with the Pro version, which the buy button opens in the store.
+ * Options.SelectedTheme and switches the game pad at once. The buy button opens the Pro version
+ * in the store.
  */
 using System.Collections.Generic;
 using Android.OS;
