@@ -78,11 +78,21 @@ namespace PridaVan.AndroidController.Tests
             return null;
         }
 
+        /// <summary>Main menu and the items chosen in it, in turn: the screen that they open.</summary>
+        public static string Open(this Phone phone, params string[] items)
+        {
+            phone.Execute("tap ButtonHImageView");
+            foreach (var item in items)
+            {
+                phone.Execute($"tap {item}");
+            }
+            return phone.Execute("list");
+        }
+
         /// <summary>Main menu, Connect, the help popup's OK: the connect dialog.</summary>
         public static string OpenConnectDialog(this Phone phone)
         {
-            phone.Execute("tap ButtonHImageView");
-            phone.Execute("tap Connect");
+            phone.Open("Connect");
             return phone.Execute("tap OK");
         }
 
