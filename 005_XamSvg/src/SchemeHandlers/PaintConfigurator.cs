@@ -1,6 +1,7 @@
 using System.Drawing;
 using Android.Graphics;
 using Paint = global::Android.Graphics.Paint;
+using Color = global::Android.Graphics.Color;
 using XamSvg;
 using XamSvg.Shared.Cross;
 

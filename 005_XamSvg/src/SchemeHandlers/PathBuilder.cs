@@ -11,6 +11,8 @@ namespace SchemeHandlers
 		private readonly APath mPath = new APath();
 		private readonly RectF mBounds = new RectF();
 
+		public APath Path => mPath;
+
 		protected override void SetFillType(string pFillRule)
 		{
 			// Only a rule equal to table entry 39 selects even-odd filling and sets A. Any other

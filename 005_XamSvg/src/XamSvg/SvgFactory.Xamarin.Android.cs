@@ -16,7 +16,7 @@ namespace XamSvg
     /// <summary>
     /// Set of static methods to create Android graphics from a <see cref="SvgSource"/>
     /// </summary>
-    public static class SvgFactory
+    public static partial class SvgFactory
     {
         #region Constructors
         /// <summary>

@@ -1,6 +1,6 @@
 namespace XamSvg
 {
-	public static class SvgFactory
+	public static partial class SvgFactory
 	{
 	}
 }

@@ -27,6 +27,9 @@ namespace Android.Content
         public string GetString(int resId) => Resources.GetString(resId);
         public virtual Java.Lang.Object GetSystemService(string name) => name == WifiService ? new Android.Net.Wifi.WifiManager() : null;
         public TypedArray ObtainStyledAttributes(IAttributeSet set, int[] attrs) => new TypedArray(set, attrs);
+        public TypedArray ObtainStyledAttributes(IAttributeSet set, int[] attrs, int defStyleAttr, int defStyleRes) => new TypedArray(set, attrs);
+        /// <summary>Styles are not read: every attribute takes its default.</summary>
+        public TypedArray ObtainStyledAttributes(int resid, int[] attrs) => new TypedArray(null, attrs);
 
         /// <summary>Activities started: the host records each intent instead of opening another app.</summary>
         public static readonly List<Intent> StartedActivities = new List<Intent>();
@@ -187,6 +190,22 @@ namespace Android.Content.Res
             throw new NotFoundException("Resource ID #0x" + id.ToString("x"));
         }
 
+        /// <summary>The id of the app's resource TYPE/NAME, or 0.</summary>
+        public int GetIdentifier(string name, string defType, string defPackage)
+        {
+            var field = ResourceClass?.GetNestedTypes().FirstOrDefault(t => t.Name.ToLowerInvariant() == defType)?.GetField(name);
+            return field == null ? 0 : (int)field.GetValue(null);
+        }
+
+        /// <summary>The file Resources/raw/NAME.* of a raw resource.</summary>
+        public Stream OpenRawResource(int id)
+        {
+            var name = GetName(id).Name;
+            var raw = Path.Combine(Directory, "raw");
+            var file = System.IO.Directory.Exists(raw) ? System.IO.Directory.GetFiles(raw, name + ".*").FirstOrDefault() : null;
+            return file == null ? throw new NotFoundException("raw resource " + name) : File.OpenRead(file);
+        }
+
         public XElement GetValue(int id, string type)
         {
             var name = GetName(id);
@@ -322,6 +341,18 @@ namespace Android.Content.Res
         {
             var raw = Raw(index);
             return raw == null ? defValue : float.Parse(raw, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        public string GetString(int index) => Raw(index);
+        public bool GetBoolean(int index, bool defValue) => Raw(index) is string raw ? bool.Parse(raw) : defValue;
+        public int GetInt(int index, int defValue) => Raw(index) is string raw ? int.Parse(raw, System.Globalization.CultureInfo.InvariantCulture) : defValue;
+        public int GetInteger(int index, int defValue) => GetInt(index, defValue);
+
+        /// <summary>The id of a reference such as @raw/NAME, else the default.</summary>
+        public int GetResourceId(int index, int defValue)
+        {
+            var raw = Raw(index);
+            return raw?.StartsWith("@") == true ? Resources.Current.GetIdentifier(raw.Substring(raw.IndexOf('/') + 1), raw.Substring(1, raw.IndexOf('/') - 1), null) : defValue;
         }
 
         public void Recycle() { }

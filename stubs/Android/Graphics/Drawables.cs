@@ -69,6 +69,14 @@ namespace Android.Graphics.Drawables
 
         public void SetCallback(ICallback callback) => Callback = callback;
 
+        public Android.Views.LayoutDirection LayoutDirection { get; private set; }
+        public bool SetLayoutDirection(Android.Views.LayoutDirection layoutDirection)
+        {
+            var changed = LayoutDirection != layoutDirection;
+            LayoutDirection = layoutDirection;
+            return changed;
+        }
+
         public void InvalidateSelf() => Callback?.InvalidateDrawable(this);
 
         /// <summary>Remembers a filter given through the base; subclasses that override SetColorFilter call this.</summary>

@@ -16,7 +16,7 @@ namespace Android.OS
         public bool ContainsKey(string key) => _values.ContainsKey(key);
     }
 
-    public enum BuildVersionCodes { Lollipop = 21, M = 23, N = 24, O = 26, P = 28, Q = 29 }
+    public enum BuildVersionCodes { Kitkat = 19, Lollipop = 21, M = 23, N = 24, O = 26, P = 28, Q = 29 }
 
     public static partial class Build
     {

@@ -40,6 +40,12 @@ namespace Android.Runtime
     {
     }
 
+    /// <summary>A library's Resource ids are remapped into the app's by the build; here they stay as written.</summary>
+    public static partial class ResourceIdManager
+    {
+        public static void UpdateIdValues() { }
+    }
+
     public static partial class Extensions
     {
         /// <summary>Java casts are plain casts here.</summary>

@@ -33,6 +33,7 @@ namespace Android.Util
     {
         public static readonly List<string> Lines = new List<string>();
         static int Write(string level, string tag, string msg) { lock (Lines) { Lines.Add($"{level}/{tag}: {msg}"); } return 0; }
+        public static int Debug(string tag, string msg) => Write("D", tag, msg);
         public static int Info(string tag, string msg) => Write("I", tag, msg);
         public static int Info(string tag, Java.Lang.Throwable tr, string msg) => Write("I", tag, msg + " " + tr.Message);
         public static int Warn(string tag, string msg) => Write("W", tag, msg);

@@ -27,7 +27,7 @@ namespace Android.Views
     public enum WindowManagerFlags { KeepScreenOn = 128 }
 
     [Flags]
-    public enum GravityFlags { NoGravity = 0, CenterHorizontal = 1, CenterVertical = 16, Center = 17 }
+    public enum GravityFlags { NoGravity = 0, CenterHorizontal = 1, Right = 5, HorizontalGravityMask = 7, CenterVertical = 16, Center = 17, Bottom = 80, VerticalGravityMask = 112 }
 
     public enum MotionEventActions
     {
@@ -117,8 +117,8 @@ namespace Android.Views
         public ViewStates Visibility { get; set; }
         public virtual bool Enabled { get; set; } = true;
         public bool Clickable { get; set; }
-        public bool Pressed { get; set; }
-        public bool Selected { get; set; }
+        public virtual bool Pressed { get; set; }
+        public virtual bool Selected { get; set; }
         public float Alpha { get; set; } = 1f;
         public float Elevation { get; set; }
         public float TranslationX { get; set; }
@@ -220,8 +220,9 @@ namespace Android.Views
         public View RootView() => Parent is View parent ? parent.RootView() : this;
         public float GetX() => Left + TranslationX;
         public float GetY() => Top + TranslationY;
-        public void SetPadding(int left, int top, int right, int bottom) { }
+        public void SetPadding(int left, int top, int right, int bottom) { PaddingStart = left; PaddingTop = top; PaddingEnd = right; PaddingBottom = bottom; }
         public void Invalidate() { }
+        public void PostInvalidate() => Invalidate();
         public void RequestLayout() { }
         public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
         public void SetBackgroundResource(int resId) => Background = Context.Resources.GetDrawable(resId, null);
@@ -238,15 +239,18 @@ namespace Android.Views
         public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
         public void Layout(int left, int top, int right, int bottom)
         {
+            var (oldWidth, oldHeight) = (Width, Height);
             Left = left; Top = top; Width = right - left; Height = bottom - top;
+            if (Width != oldWidth || Height != oldHeight)
+                OnSizeChanged(Width, Height, oldWidth, oldHeight);
             OnLayout(true, left, top, right, bottom);
         }
 
         public static partial class MeasureSpec
         {
             public static int GetSize(int measureSpec) => measureSpec & 0x3FFFFFFF;
-            public static int GetMode(int measureSpec) => (int)((uint)measureSpec >> 30);
-            public static int MakeMeasureSpec(int size, int mode) => (size & 0x3FFFFFFF) | (mode << 30);
+            public static MeasureSpecMode GetMode(int measureSpec) => (MeasureSpecMode)(measureSpec & unchecked((int)0xC0000000));
+            public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & 0x3FFFFFFF) | (int)mode;
         }
 
         public partial interface IOnClickListener : IJavaObject
@@ -352,7 +356,7 @@ namespace Android.Views
             var rows = !frame && !(this is Android.Widget.LinearLayout) && _children.Count > 1 || _wrapping;
             var width = Size(child, "layout_width", rows ? wrapped : Width, wrapped);
             var height = Size(child, "layout_height", rows ? wrapped : Height, wrapped);
-            child.Measure(MeasureSpec.MakeMeasureSpec(width, 1), MeasureSpec.MakeMeasureSpec(height, 1));
+            child.Measure(MeasureSpec.MakeMeasureSpec(width, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(height, MeasureSpecMode.Exactly));
             child.Layout(0, 0, child.MeasuredWidth, child.MeasuredHeight);
             if (group != null)
             {

@@ -1,5 +1,5 @@
 // Stand-in for Android.Widget (Mono.Android): text views, buttons, edit texts, image views, layouts, progress
-// bars, adapters and toasts, keeping their state and raising their events.
+// bars, adapters and toasts, keeping their state and raising their events; Android.Text paints and layouts.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -247,5 +247,23 @@ namespace Android.Text
         public int Start { get; }
         public int BeforeCount { get; }
         public int AfterCount { get; }
+    }
+
+    public partial class TextPaint : Android.Graphics.Paint
+    {
+    }
+
+    public abstract partial class Layout : Java.Lang.Object
+    {
+        public enum Alignment { AlignNormal = 0, AlignOpposite = 1, AlignCenter = 2 }
+    }
+
+    /// <summary>Text laid out in one line at the top-left: drawing records it on the canvas.</summary>
+    public partial class StaticLayout : Layout
+    {
+        readonly string _text;
+        readonly TextPaint _paint;
+        public StaticLayout(string source, TextPaint paint, int width, Alignment align, float spacingmult, float spacingadd, bool includepad) { _text = source; _paint = paint; }
+        public void Draw(Android.Graphics.Canvas canvas) => canvas.DrawText(_text, 0, _paint.TextSize, _paint);
     }
 }
