@@ -15,34 +15,24 @@ namespace XamSvg.Shared
         public static List<ISchemeHandler> SchemeHandlers { get; } = new List<ISchemeHandler>();
 
         readonly string _source;
-        ISchemeHandler _handler;
-        string _path;
 
         public SvgSource(string source)
         {
             _source = source;
         }
 
-        /// <summary>Read when first asked for, so that handlers registered after this source was made count.</summary>
-        public string Path
-        {
-            get
-            {
-                if (_path == null)
-                {
-                    _handler = SchemeHandlers.Find(handler => _source != null && handler.GetPath(_source) != null);
-                    _path = _handler?.GetPath(_source) ?? _source;
-                }
-                return _path;
-            }
-        }
+        /// <summary>Found on each use, so that handlers registered after this source was made count.</summary>
+        ISchemeHandler Handler => _source == null ? null : SchemeHandlers.Find(handler => handler.GetPath(_source) != null);
+
+        public string Path => Handler?.GetPath(_source) ?? _source;
 
         /// <summary>The SVG text, or null when it cannot be found; the caller disposes the reader.</summary>
         public async Task<TextReader> GetReaderAsync(CancellationToken cancel)
         {
-            if (Path != null && _handler != null)
+            var handler = Handler;
+            if (handler != null)
             {
-                var text = _handler.IsAsync ? await _handler.LoadAsync(this, cancel) : _handler.Load(this);
+                var text = handler.IsAsync ? await handler.LoadAsync(this, cancel) : handler.Load(this);
                 return text == null ? null : new StringReader(text);
             }
             return File.Exists(Path) ? new StreamReader(Path, true) : null;
