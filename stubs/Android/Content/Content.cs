@@ -1,5 +1,5 @@
 // Stand-in for Android.Content, Android.Content.Res and Android.Content.PM (Mono.Android): contexts, intents,
-// and the app's resources, read from its Resources/values XML next to the built app.
+// and the app's resources, read from its Resources/values XML and Resources/raw files next to the built app.
 using System;
 using System.Collections.Generic;
 using System.IO;
