@@ -1,6 +1,7 @@
 // Stand-in for the phone (the Android host): runs the app on one main thread, creates App and calls OnCreate,
 // creates MainControllerActivity in landscape and runs OnCreate/OnStart/OnResume, then carries out typed
-// commands: list, tap, touch, type, back, ad, quit (OnPause/OnStop/OnDestroy).
+// commands: list, tap, touch, type, back, ad, quit (OnPause/OnStop/OnDestroy); an activity that finishes itself is
+// closed the same way.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -31,6 +32,9 @@ namespace PridaVan.Device
         public App App { get; private set; }
         public MainControllerActivity Activity { get; private set; }
         public bool Quit { get; private set; }
+
+        /// <summary>Raised with the closing output when the activity finished itself and the phone closed it.</summary>
+        public event Action<string> Closed;
 
         public Phone()
         {
@@ -89,6 +93,11 @@ namespace PridaVan.Device
             App.OnCreate();
             Resources.Current.Configuration.Orientation = Android.Content.Res.Orientation.Landscape;
             Activity = new MainControllerActivity();
+            Activity.Finished += (sender, e) => Post(_ =>
+            {
+                var output = Command("quit") + News();
+                Closed?.Invoke(output);
+            }, null);
             Activity.PerformCreate(null);
             Activity.PerformStart();
             Activity.PerformResume();

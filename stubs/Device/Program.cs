@@ -8,6 +8,7 @@ namespace PridaVan.Device
         public static void Main()
         {
             using var phone = new Phone();
+            phone.Closed += output => { Console.Write(output); Environment.Exit(0); };
             Console.Write(phone.Start());
             Console.WriteLine("app started; " + Phone.Help);
             string line;

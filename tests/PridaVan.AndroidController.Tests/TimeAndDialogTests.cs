@@ -37,6 +37,26 @@ namespace PridaVan.AndroidController.Tests
         }
 
         [Fact]
+        public void PowerOff_WhileConnected_DisconnectsAndTheAppCloses()
+        {
+            using var server = new PcServerProcess();
+            using var phone = Driving.StartedPhone();
+            phone.ConnectManually();
+            phone.Until("toast: Connected");
+            Assert.Contains("TitleText TextView \"Close the app?\"", phone.Open("Power off"));
+            phone.Execute("tap No");
+            Assert.DoesNotContain("Close the app?", phone.Execute("list"));
+            Assert.False(phone.Activity.IsFinishing);
+
+            phone.Open("Power off");
+            phone.Execute("tap Power off");
+            Assert.True(server.Printed("controller 1 disconnected"));
+            for (var i = 0; i < 50 && !phone.Quit; i++) phone.Execute("wait 100");
+            Assert.True(phone.Quit);
+            Assert.True(phone.Activity.IsFinishing);
+        }
+
+        [Fact]
         public void WatchedAd_AddsTwentyMinutes_AndConnectsWithoutTheAdQuestion()
         {
             using var server = new PcServerProcess();

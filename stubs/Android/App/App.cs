@@ -96,7 +96,9 @@ namespace Android.App
         public View FindViewById(int id) => Window.DecorView.FindViewById(id);
         public string GetText(int resId) => GetString(resId);
         public void RunOnUiThread(Action action) => action();
-        public void Finish() => IsFinishing = true;
+        /// <summary>Raised when the activity finishes, for the host to close it.</summary>
+        public event EventHandler Finished;
+        public void Finish() { IsFinishing = true; Finished?.Invoke(this, EventArgs.Empty); }
         public void FinishAndRemoveTask() => Finish();
         public LayoutInflater LayoutInflater => LayoutInflater.From(this);
 

@@ -257,7 +257,8 @@ namespace Android.Content.Res
             }
         }
 
-        public int GetColor(int id) => ParseColor(ResolveReference(GetValue(id, "color").Value.Trim(), "color"));
+        /// <summary>A colour value of any resource type, as Android reads a drawable whose value is a colour.</summary>
+        public int GetColor(int id) => ParseColor(ResolveReference(GetValue(id, GetName(id).Type).Value.Trim(), "color"));
 
         /// <summary>Follows "@color/x" references to the final text.</summary>
         public string ResolveReference(string text, string type)
