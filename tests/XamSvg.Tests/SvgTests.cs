@@ -72,6 +72,24 @@ namespace XamSvg.Tests
         }
 
         [Fact]
+        public async Task GradientsAreShadersFittedToTheShapes()
+        {
+            var source = File("<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"20\" height=\"10\"><defs>"
+                + "<linearGradient id=\"g\" x1=\"0\" y1=\"0\" x2=\"1\" y2=\"0\"><stop offset=\"0\" stop-color=\"#FF0000\"/><stop offset=\"1\" stop-color=\"#0000FF\"/></linearGradient>"
+                + "<radialGradient id=\"r\"><stop offset=\"0\" stop-color=\"#00FF00\"/><stop offset=\"1\" stop-color=\"#000000\"/></radialGradient></defs>"
+                + "<rect x=\"0\" y=\"0\" width=\"10\" height=\"10\" fill=\"url(#g)\"/><circle cx=\"15\" cy=\"5\" r=\"4\" fill=\"url(#r)\" stroke=\"url(#g)\"/></svg>");
+
+            var paths = await DrawnPaths(source, null, 20, 10);
+            var mapped = await DrawnPaths(source, "FF0000=00FF00", 20, 10);
+
+            Assert.Equal(new[] {
+                "fill #FF000000 LinearGradient(0, 0, 10, 0; #FFFF0000 0, #FF0000FF 1; Clamp)",
+                "fill #FF000000 RadialGradient(15, 5, 4; #FF00FF00 0, #FF000000 1; Clamp)",
+                "stroke #FF000000 width 1 LinearGradient(11, 1, 19, 1; #FFFF0000 0, #FF0000FF 1; Clamp)" }, paths.Select(p => p.Paint.ToString()));
+            Assert.StartsWith("fill #FF000000 LinearGradient(0, 0, 10, 0; #FF00FF00 0, #FF0000FF 1;", mapped[0].Paint.ToString());
+        }
+
+        [Fact]
         public void SvgImageViewShowsItsSource()
         {
             var raw = Directory.CreateDirectory(System.IO.Path.Combine(Android.Content.Res.Resources.Directory, "raw"));

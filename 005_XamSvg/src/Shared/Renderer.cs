@@ -20,7 +20,8 @@ namespace SchemeHandlers
     /// <summary>
     /// Reads an SVG document (parsing is left to the Svg package) and draws its shapes, in document
     /// order, into the Picture (aq) or Bitmap (an by ao, kept in ap) that the subclass chose. Fill
-    /// and stroke colours pass through the colour mapper; gradients and text are not drawn.
+    /// and stroke colours (gradient stops too) pass through the colour mapper; linear and radial
+    /// gradients are shaders fitted to each shape's bounds; text is not drawn.
     /// </summary>
     internal abstract class aa
     {
@@ -101,12 +102,14 @@ namespace SchemeHandlers
 
             if (Path(element) is { } path)
             {
+                var box = new RectF();
+                path.ComputeBounds(box, true);
+                var bounds = RectangleF.FromLTRB(box.Left, box.Top, box.Right, box.Bottom);
                 var paints = new PaintConfigurator(ColorMapper);
                 var blur = Blur(element as SvgVisualElement, paints);
-                shapes.Add((path, matrix, Paint(paints, element, true, blur), Paint(paints, element, false, blur)));
+                shapes.Add((path, matrix, Paint(paints, element, true, blur, bounds), Paint(paints, element, false, blur, bounds)));
                 var drawn = new APath(path);
                 drawn.Transform(matrix);
-                var box = new RectF();
                 drawn.ComputeBounds(box, true);
                 var rectangle = RectangleF.FromLTRB(box.Left, box.Top, box.Right, box.Bottom);
                 computed = computed.IsEmpty ? rectangle : RectangleF.Union(computed, rectangle);
@@ -115,10 +118,15 @@ namespace SchemeHandlers
                 Collect(child, matrix, shapes, ref computed, cancel);
         }
 
-        static Paint Paint(PaintConfigurator paints, SvgElement element, bool fill, IPaintEffect blur)
+        /// <summary>bounds: the shape's own, which a gradient is fitted to.</summary>
+        static Paint Paint(PaintConfigurator paints, SvgElement element, bool fill, IPaintEffect blur, RectangleF bounds)
         {
             if (!paints.Configure(element, fill))
                 return null;
+            if (fill)
+                paints.ApplyFillShader(bounds);
+            else
+                paints.ApplyStrokeShader(bounds);
             blur?.ApplyTo(paints.GetPaint());
             return new Paint(paints.GetPaint());
         }
@@ -167,8 +175,8 @@ namespace SchemeHandlers
 
     /// <summary>
     /// Turns an element's fill or stroke into paint settings: the colour (through the colour
-    /// mapper), the opacity and the stroke's width, cap and join. gu is the paint, gv and gw the
-    /// fill and stroke gradients, gz the opacity.
+    /// mapper) or gradient, the opacity and the stroke's width, cap and join. gu is the paint, gv
+    /// and gw the fill and stroke gradients, gz the opacity.
     /// </summary>
     internal abstract class l
     {
@@ -179,15 +187,24 @@ namespace SchemeHandlers
 
         protected l(ISvgColorMapper pMapper) { _mapper = pMapper; }
 
-        /// <summary>False when the element has no colour to paint for this part ("none", a gradient or no stroke).</summary>
+        /// <summary>False when the element has no colour or gradient to paint for this part ("none", another paint server or no stroke).</summary>
         public bool Configure(SvgElement element, bool fillPaint)
         {
-            if ((fillPaint ? element.Fill : element.Stroke) is not SvgColourServer server || server == SvgPaintServer.None)
+            var server = fillPaint ? element.Fill : element.Stroke;
+            var gradient = SvgDeferredPaintServer.TryGet<SvgGradientServer>(server, element);
+            if (gradient == null && (server is not SvgColourServer || server == SvgPaintServer.None))
                 return false;
             SetStyleMode(fillPaint);
             ApplyOpacity(element.Opacity * (fillPaint ? element.FillOpacity : element.StrokeOpacity));
-            var color = new CxColor((uint)server.Colour.ToArgb());
-            ApplyColor(_mapper?.Map(color) ?? color, fillPaint);
+            if (gradient == null)
+            {
+                var color = new CxColor((uint)((SvgColourServer)server).Colour.ToArgb());
+                ApplyColor(_mapper?.Map(color) ?? color, fillPaint);
+            }
+            else if (fillPaint)
+                gv = new GradientShader(gradient, _mapper);
+            else
+                gw = new GradientShader(gradient, _mapper);
             if (!fillPaint)
             {
                 ApplyStrokeOptions(element.StrokeWidth.Value,
@@ -203,10 +220,43 @@ namespace SchemeHandlers
         protected abstract void ApplyOpacity(float pOpacity);
     }
 
-    /// <summary>A gradient that makes its shader for the bounds of the shape that it fills.</summary>
-    internal abstract class GradientShader
+    /// <summary>
+    /// A linearGradient or radialGradient that makes its shader for the bounds of the shape that it
+    /// fills. a is the gradient; b its stops' colours (mapped, alpha times stop-opacity) and c their
+    /// offsets, from the gradient or else from the one it links to (href). Points are fractions of
+    /// the bounds (objectBoundingBox) or user units (userSpaceOnUse); percentages are of the bounds.
+    /// </summary>
+    internal class GradientShader
     {
-        public abstract Shader A(RectangleF bounds);
+        readonly SvgGradientServer a;
+        readonly int[] b;
+        readonly float[] c;
+
+        public GradientShader(SvgGradientServer gradient, ISvgColorMapper mapper)
+        {
+            a = gradient;
+            var stops = gradient.Stops.Count > 0 ? gradient.Stops
+                : SvgDeferredPaintServer.TryGet<SvgGradientServer>(gradient.InheritGradient, gradient)?.Stops ?? gradient.Stops;
+            b = stops.Select(stop =>
+            {
+                var color = new CxColor((uint)stop.GetColor(gradient).ToArgb());
+                var mapped = (uint)(mapper?.Map(color) ?? color);
+                return (int)(mapped & 0xFFFFFF | (uint)((mapped >> 24) * stop.StopOpacity) << 24);
+            }).ToArray();
+            c = stops.Select(stop => stop.Offset.Value / 100).ToArray();
+        }
+
+        public Shader A(RectangleF bounds)
+        {
+            float P(SvgUnit unit, float origin, float size) => unit.Type == SvgUnitType.Percentage ? origin + size * unit.Value / 100
+                : a.GradientUnits == SvgCoordinateUnits.ObjectBoundingBox ? origin + size * unit.Value : unit.Value;
+            if (a is SvgRadialGradientServer radial)
+                return new RadialGradient(P(radial.CenterX, bounds.X, bounds.Width), P(radial.CenterY, bounds.Y, bounds.Height),
+                    P(radial.Radius, 0, (bounds.Width + bounds.Height) / 2), b, c, Shader.TileMode.Clamp);
+            var linear = (SvgLinearGradientServer)a;
+            return new LinearGradient(P(linear.X1, bounds.X, bounds.Width), P(linear.Y1, bounds.Y, bounds.Height),
+                P(linear.X2, bounds.X, bounds.Width), P(linear.Y2, bounds.Y, bounds.Height), b, c, Shader.TileMode.Clamp);
+        }
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for Android's drawing classes (Mono.Android Android.Graphics: Canvas, Paint, Picture, Bitmap,
 // BitmapFactory, shaders and mask filters). No pixels: a Canvas records each draw call with a copy of
-// its path, paint and the matrix in force, into the Bitmap or Picture it draws on.
+// its path, paint and the matrix in force, into the Bitmap or Picture it draws on; a gradient shader
+// records its points, colours and positions.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -278,6 +279,28 @@ namespace Android.Graphics
     public partial class Shader : Java.Lang.Object
     {
         public enum TileMode { Clamp, Repeat, Mirror }
+
+        string _recorded;
+
+        /// <summary>Keeps a gradient as its text: kind, points (and radius), colours at their positions, tile mode.</summary>
+        protected void Record(string kind, float[] points, int[] colors, float[] positions, TileMode tile) =>
+            _recorded = $"{kind}({string.Join(", ", points.Select(N))}; {string.Join(", ", colors.Select((c, i) => $"{new Color(c)} {N(positions[i])}"))}; {tile})";
+
+        static string N(float value) => value.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture);
+
+        public override string ToString() => _recorded;
+    }
+
+    public partial class LinearGradient : Shader
+    {
+        public LinearGradient(float x0, float y0, float x1, float y1, int[] colors, float[] positions, TileMode tile) =>
+            Record("LinearGradient", new[] { x0, y0, x1, y1 }, colors, positions, tile);
+    }
+
+    public partial class RadialGradient : Shader
+    {
+        public RadialGradient(float centerX, float centerY, float radius, int[] colors, float[] stops, TileMode tileMode) =>
+            Record("RadialGradient", new[] { centerX, centerY, radius }, colors, stops, tileMode);
     }
 
     public partial class BitmapShader : Shader
