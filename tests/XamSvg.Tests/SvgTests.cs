@@ -41,6 +41,12 @@ namespace XamSvg.Tests
             return new SvgSource(file);
         }
 
+        static void RawButton()
+        {
+            var raw = Directory.CreateDirectory(System.IO.Path.Combine(Android.Content.Res.Resources.Directory, "raw"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(raw.FullName, "button.svg"), Svg("<rect width=\"100\" height=\"50\" fill=\"#0000FF\"/>"));
+        }
+
         static async Task<DrawOperation[]> DrawnPaths(SvgSource source, string colorMapping, int width, int height)
         {
             var drawable = await SvgFactory.GetDrawable(source, colorMapping);
@@ -92,8 +98,7 @@ namespace XamSvg.Tests
         [Fact]
         public void SvgImageViewShowsItsSource()
         {
-            var raw = Directory.CreateDirectory(System.IO.Path.Combine(Android.Content.Res.Resources.Directory, "raw"));
-            System.IO.File.WriteAllText(System.IO.Path.Combine(raw.FullName, "button.svg"), Svg("<rect width=\"100\" height=\"50\" fill=\"#0000FF\"/>"));
+            RawButton();
             var view = new SvgImageView(Android.App.Application.Context) { IsLoadAsync = false };
 
             view.Source = new SvgSource("res:///button");
@@ -108,6 +113,24 @@ namespace XamSvg.Tests
             var path = Assert.Single(canvas.Operations, o => o.Kind == "Path");
             Assert.Equal("fill #FF0000FF", path.Paint.ToString());
             Assert.Equal("Matrix[3, 0, 0, 0, 3, 0]", path.Matrix.ToString());
+        }
+
+        [Fact]
+        public void SetSvgShowsTheRawResourceWithThatId()
+        {
+            RawButton();
+            var view = new SvgImageView(Android.App.Application.Context) { IsLoadAsync = false };
+            var missing = new SvgImageView(Android.App.Application.Context) { IsLoadAsync = false };
+
+            Assert.True(missing.SetSvg(0x7f0cffff));
+            view.SetSvg(Resource.Raw.button);
+
+            Assert.Null(missing.ImageDrawable);
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => view.ImageDrawable != null, 5000));
+            var canvas = new Canvas();
+            view.ImageDrawable.SetBounds(0, 0, 100, 50);
+            view.ImageDrawable.Draw(canvas);
+            Assert.Equal("fill #FF0000FF", Assert.Single(canvas.Operations, o => o.Kind == "Path").Paint.ToString());
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using XamSvg.Abstractions;
@@ -16,9 +17,11 @@ namespace XamSvg.Shared
 
         readonly string _source;
 
+        /// <summary>res/drawable/{id}.svg, as SvgImageView names a raw resource id, is read as resource:{id}.</summary>
         public SvgSource(string source)
         {
-            _source = source;
+            var id = Regex.Match(source ?? "", @"^res/drawable/(\d+)\.svg$");
+            _source = id.Success ? Scheme.Resources + id.Groups[1].Value : source;
         }
 
         /// <summary>Found on each use, so that handlers registered after this source was made count.</summary>
