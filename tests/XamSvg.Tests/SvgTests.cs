@@ -41,6 +41,12 @@ namespace XamSvg.Tests
             return new SvgSource(file);
         }
 
+        static void RawButton()
+        {
+            var raw = Directory.CreateDirectory(System.IO.Path.Combine(Android.Content.Res.Resources.Directory, "raw"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(raw.FullName, "button.svg"), Svg("<rect width=\"100\" height=\"50\" fill=\"#0000FF\"/>"));
+        }
+
         static async Task<DrawOperation[]> DrawnPaths(SvgSource source, string colorMapping, int width, int height)
         {
             var drawable = await SvgFactory.GetDrawable(source, colorMapping);
@@ -72,10 +78,27 @@ namespace XamSvg.Tests
         }
 
         [Fact]
+        public async Task GradientsAreShadersFittedToTheShapes()
+        {
+            var source = File("<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"20\" height=\"10\"><defs>"
+                + "<linearGradient id=\"g\" x1=\"0\" y1=\"0\" x2=\"1\" y2=\"0\"><stop offset=\"0\" stop-color=\"#FF0000\"/><stop offset=\"1\" stop-color=\"#0000FF\"/></linearGradient>"
+                + "<radialGradient id=\"r\"><stop offset=\"0\" stop-color=\"#00FF00\"/><stop offset=\"1\" stop-color=\"#000000\"/></radialGradient></defs>"
+                + "<rect x=\"0\" y=\"0\" width=\"10\" height=\"10\" fill=\"url(#g)\"/><circle cx=\"15\" cy=\"5\" r=\"4\" fill=\"url(#r)\" stroke=\"url(#g)\"/></svg>");
+
+            var paths = await DrawnPaths(source, null, 20, 10);
+            var mapped = await DrawnPaths(source, "FF0000=00FF00", 20, 10);
+
+            Assert.Equal(new[] {
+                "fill #FF000000 LinearGradient(0, 0, 10, 0; #FFFF0000 0, #FF0000FF 1; Clamp)",
+                "fill #FF000000 RadialGradient(15, 5, 4; #FF00FF00 0, #FF000000 1; Clamp)",
+                "stroke #FF000000 width 1 LinearGradient(11, 1, 19, 1; #FFFF0000 0, #FF0000FF 1; Clamp)" }, paths.Select(p => p.Paint.ToString()));
+            Assert.StartsWith("fill #FF000000 LinearGradient(0, 0, 10, 0; #FF00FF00 0, #FF0000FF 1;", mapped[0].Paint.ToString());
+        }
+
+        [Fact]
         public void SvgImageViewShowsItsSource()
         {
-            var raw = Directory.CreateDirectory(System.IO.Path.Combine(Android.Content.Res.Resources.Directory, "raw"));
-            System.IO.File.WriteAllText(System.IO.Path.Combine(raw.FullName, "button.svg"), Svg("<rect width=\"100\" height=\"50\" fill=\"#0000FF\"/>"));
+            RawButton();
             var view = new SvgImageView(Android.App.Application.Context) { IsLoadAsync = false };
 
             view.Source = new SvgSource("res:///button");
@@ -90,6 +113,24 @@ namespace XamSvg.Tests
             var path = Assert.Single(canvas.Operations, o => o.Kind == "Path");
             Assert.Equal("fill #FF0000FF", path.Paint.ToString());
             Assert.Equal("Matrix[3, 0, 0, 0, 3, 0]", path.Matrix.ToString());
+        }
+
+        [Fact]
+        public void SetSvgShowsTheRawResourceWithThatId()
+        {
+            RawButton();
+            var view = new SvgImageView(Android.App.Application.Context) { IsLoadAsync = false };
+            var missing = new SvgImageView(Android.App.Application.Context) { IsLoadAsync = false };
+
+            Assert.True(missing.SetSvg(0x7f0cffff));
+            view.SetSvg(Resource.Raw.button);
+
+            Assert.Null(missing.ImageDrawable);
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => view.ImageDrawable != null, 5000));
+            var canvas = new Canvas();
+            view.ImageDrawable.SetBounds(0, 0, 100, 50);
+            view.ImageDrawable.Draw(canvas);
+            Assert.Equal("fill #FF0000FF", Assert.Single(canvas.Operations, o => o.Kind == "Path").Paint.ToString());
         }
 
         [Fact]
