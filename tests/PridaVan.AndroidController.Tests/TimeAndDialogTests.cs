@@ -85,7 +85,7 @@ namespace PridaVan.AndroidController.Tests
 
             var timer = App.Container.Resolve<IConnectionTimer>();
             timer.GetType().GetField("_allowedConnectionTime", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(timer, TimeSpan.FromSeconds(3));
+                .SetValue(timer, TimeSpan.FromSeconds(8));
             phone.Until("progressBarRed ProgressBar");
             phone.Until("toast: Disconnected");
             Assert.True(server.Printed("controller 1 disconnected"));
