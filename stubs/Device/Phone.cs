@@ -1,7 +1,7 @@
 // Stand-in for the phone (the Android host): runs the app on one main thread, creates App and calls OnCreate,
 // creates MainControllerActivity in landscape and runs OnCreate/OnStart/OnResume, then carries out typed
-// commands: list, tap, touch, type, back, ad, quit (OnPause/OnStop/OnDestroy); an activity that finishes itself is
-// closed the same way.
+// commands: list, tap, touch, type, back (to the top dialog window, else the activity), ad, quit (OnPause/OnStop/
+// OnDestroy); an activity that finishes itself is closed the same way.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -133,7 +133,9 @@ namespace PridaVan.Device
                     view.Text = line.Substring(line.IndexOf(words[1], 5) + words[1].Length).Trim();
                     return $"{Name(view)} = \"{view.Text}\"\n";
                 case "back":
-                    Activity.OnBackPressed();
+                    Window top;
+                    lock (Window.Open) top = Window.Open.LastOrDefault();
+                    if (top != null) top.BackPressed?.Invoke(); else Activity.OnBackPressed();
                     return string.Empty;
                 case "ad":
                     var ad = RewardedAd.Showing ?? throw new InvalidOperationException("no ad is showing");

@@ -33,6 +33,9 @@ namespace PridaVan.AndroidController.Tests
             Assert.Contains("android.intent.action.SENDTO mailto:", phone.Execute("tap buttonSendEmail"));
             phone.Execute("back");
             Assert.DoesNotContain("closeButton", phone.Execute("list"));
+            Assert.Contains("Close the app?", phone.Open("Power off"));
+            phone.Execute("back");
+            Assert.DoesNotContain("Close the app?", phone.Execute("list"));
             phone.Execute("quit");
         }
 

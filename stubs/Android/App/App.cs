@@ -114,7 +114,7 @@ namespace Android.App
     /// <summary>A dialog window: shown windows are listed by Window.Open, the top one first for the host.</summary>
     public partial class Dialog : Java.Lang.Object
     {
-        public Dialog(Context context) { Context = context; Window = new Window(context); }
+        public Dialog(Context context) { Context = context; Window = new Window(context) { BackPressed = Dismiss }; }
         public Context Context { get; }
         public Window Window { get; }
         public bool IsShowing { get; private set; }

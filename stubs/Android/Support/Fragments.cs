@@ -211,6 +211,7 @@ namespace Android.Support.V4.App
             if (view.Parent == null)
             {
                 _dialog = new Android.App.Dialog(Activity);
+                _dialog.Window.BackPressed = () => { if (Cancelable) Dismiss(); };
                 _dialog.SetContentView(view);
                 _dialog.Show();
             }

@@ -507,6 +507,8 @@ namespace Android.Views
         public ViewGroup Content { get; }
         public WindowManagerFlags Flags { get; private set; }
         public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
+        /// <summary>What Back does while this window is on top: a dialog's window cancels the dialog.</summary>
+        public Action BackPressed { get; set; }
         public void Show() { lock (Open) { Open.Remove(this); Open.Add(this); } }
         public void Close() { lock (Open) Open.Remove(this); }
     }
