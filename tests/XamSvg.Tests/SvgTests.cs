@@ -69,6 +69,22 @@ namespace XamSvg.Tests
         }
 
         [Fact]
+        public async Task AutoMirroredSvgIsMirroredWithinItsBoundsInRtl()
+        {
+            var drawable = await SvgFactory.GetDrawable(File(Svg(Shapes)));
+            drawable.AutoMirrored = true;
+            drawable.MyLayoutDirection = LayoutDirection.Rtl;
+            drawable.SetBounds(50, 0, 250, 100);
+            var canvas = new Canvas();
+            canvas.Translate(5, 7);
+            drawable.Draw(canvas);
+
+            // x maps to 5 + 300 - (50 + 2x): mirrored about the bounds' centre, on top of the canvas's own translation.
+            Assert.Equal(new[] { "Matrix[-2, 0, 255, 0, 2, 7]", "Matrix[-2, 0, 255, 0, 2, 7]" },
+                canvas.Operations.Where(o => o.Kind == "Path").Select(p => p.Matrix.ToString()));
+        }
+
+        [Fact]
         public async Task ColourMappingReplacesTheColoursItNames()
         {
             var paths = await DrawnPaths(File(Svg(Shapes)), "FF0000=00FF00;#0000FF=800000FF", 100, 50);

@@ -257,12 +257,13 @@ namespace XamSvg
             var count = canvas.Save();
             if (autoMirror)
             {
-                // Maps x to width - x. With a width of 100, x = 10 lands at 90. This replaces the
-                // canvas matrix, which RestoreToCount undoes.
+                // Maps x to left + right - x, mirroring about the bounds' centre. With bounds from
+                // 50 to 250, x = 60 lands at 240. This is concatenated with the canvas matrix,
+                // which RestoreToCount undoes.
                 _tempMatrix.Reset();
-                _tempMatrix.PostTranslate(_bounds.Width(), 0);
+                _tempMatrix.PostTranslate(_bounds.Left + _bounds.Right, 0);
                 _tempMatrix.PreScale(-1f, 1f);
-                canvas.Matrix = _tempMatrix;
+                canvas.Concat(_tempMatrix);
             }
 
             // On hardware-accelerated canvases below API 28, the picture is first rendered into an
