@@ -20,7 +20,7 @@ namespace SchemeHandlers {
         /// Ids are handed out in order of construction, starting at 1, so each trace line can be
         /// matched to its scope.
         /// </summary>
-        private readonly int _id = _nextId++;
+        private readonly int _id = System.Threading.Interlocked.Increment(ref _nextId) - 1;
 
         public TraceScope(String name)
         {

@@ -32,7 +32,7 @@ namespace XamSvg
         /// <summary>
         /// Numbers instances from 1 so trace lines can tell drawables apart.
         /// </summary>
-        private readonly int _instance = ++_instanceCount;
+        private readonly int _instance = System.Threading.Interlocked.Increment(ref _instanceCount);
         private static int _instanceCount;
 
         private readonly Paint _paint = new Paint();
