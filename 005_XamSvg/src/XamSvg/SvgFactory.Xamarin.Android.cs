@@ -196,6 +196,7 @@ namespace XamSvg
             var input = await source.GetReaderAsync(cancel);
             if (input == null || cancel.IsCancellationRequested)
             {
+                input?.Dispose();
                 return null;
             }
             Svg? svg;
