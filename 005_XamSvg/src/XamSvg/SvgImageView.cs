@@ -567,17 +567,23 @@ namespace XamSvg
                 if (valueType == 0)
                 {
                     this.colorMapping = colorMapping;
+                    var old = colorMapper;
                     colorMapper = SvgColorMapperFactory.FromString(colorMapping);
+                    if (old is INotifyCollectionChanged notifyCollectionChanged) notifyCollectionChanged.CollectionChanged -= ColorMapperCollectionChanged;
                 }
                 else if (valueType == 1)
                 {
                     colorMappingSelected = colorMapping;
+                    var old = colorMapperSelected;
                     colorMapperSelected = SvgColorMapperFactory.FromString(colorMapping);
+                    if (old is INotifyCollectionChanged notifyCollectionChanged) notifyCollectionChanged.CollectionChanged -= ColorMapperCollectionChanged;
                 }
                 else if (valueType == 2)
                 {
                     colorMappingDisabled = colorMapping;
+                    var old = colorMapperDisabled;
                     colorMapperDisabled = SvgColorMapperFactory.FromString(colorMapping);
+                    if (old is INotifyCollectionChanged notifyCollectionChanged) notifyCollectionChanged.CollectionChanged -= ColorMapperCollectionChanged;
                 }
             }
             catch
@@ -768,19 +774,17 @@ namespace XamSvg
                     return;
                 }
 
-                // The selected and disabled variants are assigned here, possibly off the UI
-                // thread. Their bounds are set later by OnVisualChanged, which runs inside
-                // SetImageDrawable.
-                ImageSelectedDrawable = result.Value.Item2;
-                ImageDisabledDrawable = result.Value.Item3;
-
-                // Swapping in the main drawable and touching layout must happen on the UI thread.
+                // Swapping in the drawables and touching layout must happen on the UI thread.
                 // The token is checked again because a newer request may have arrived while this
                 // was queued.
                 Post(() =>
                 {
                     if (!cancellation.IsCancellationRequested)
                     {
+                        // The bounds of the selected and disabled variants are set by
+                        // OnVisualChanged, which runs inside SetImageDrawable.
+                        ImageSelectedDrawable = result.Value.Item2;
+                        ImageDisabledDrawable = result.Value.Item3;
                         var requestLayout = SetImageDrawable(result.Value.Item1);
                         Log.Debug(LogTag, string.Format(Strings.ApplyDrawablesTrace, SvgId, colorMapper, cancellation.IsCancellationRequested));
 
@@ -886,7 +890,7 @@ namespace XamSvg
             }
             catch (Exception exc)
             {
-                Log.Error(LogTag, string.Format(@"SvgId:{0}, MayRecreateDrawable, Source:{1}, exc:""{2}"", stackTrace:""{2}""", SvgId, svgSource, exc.Message, exc.StackTrace));
+                Log.Error(LogTag, string.Format(@"SvgId:{0}, MayRecreateDrawable, Source:{1}, exc:""{2}"", stackTrace:""{3}""", SvgId, svgSource, exc.Message, exc.StackTrace));
                 return null;
             }
 
