@@ -119,5 +119,20 @@ namespace PridaVan.AndroidController.CustomControls
                 _colorAnimator.Start();
             }
         }
+
+        /// <summary>
+        /// The endless animator runs only while the view is in a window; attaching again restarts it.
+        /// </summary>
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+            SetHButtonBackgroundColor();
+        }
+
+        protected override void OnDetachedFromWindow()
+        {
+            base.OnDetachedFromWindow();
+            _colorAnimator.Stop();
+        }
     }
 }

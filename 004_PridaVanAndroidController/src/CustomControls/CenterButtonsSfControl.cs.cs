@@ -84,7 +84,7 @@ namespace PridaVan.AndroidController.CustomControls
             {
                 LayoutParameters = new FrameLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, (int)((float)height * 0.6))
             };
-            sfRadialMenuFrame.Background.Alpha = 0;
+            sfRadialMenuFrame.SetBackgroundColor(Color.Transparent);
 
             // With LayoutType.Custom, the SegmentIndex set on each item below chooses its slot on
             // the rim; the radii are plain numbers with no density scaling applied here.
@@ -225,6 +225,17 @@ namespace PridaVan.AndroidController.CustomControls
             {
                 _appStateModel.ConnectionStateChanged -= AppStateModel_ConnectionStateChanged;
             }
+        }
+
+        /// <summary>
+        /// A control taken out of its window (its pad replaced or its activity gone) leaves the
+        /// app-wide activity events and the model, which would otherwise keep it alive.
+        /// </summary>
+        protected override void OnDetachedFromWindow()
+        {
+            base.OnDetachedFromWindow();
+            CrossCurrentActivity.Current.ActivityStateChanged -= Current_ActivityStateChanged;
+            _appStateModel.ConnectionStateChanged -= AppStateModel_ConnectionStateChanged;
         }
 
         private void AppStateModel_ConnectionStateChanged(object sender, ConnectionStateEventArgs args)

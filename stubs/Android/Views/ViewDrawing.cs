@@ -61,5 +61,6 @@ namespace Android.Views
 
         protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh) { }
         protected virtual void OnAttachedToWindow() { }
+        protected virtual void OnDetachedFromWindow() { }
     }
 }

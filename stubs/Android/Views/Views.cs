@@ -128,7 +128,8 @@ namespace Android.Views
         public Java.Lang.Object Tag { get; set; }
         public IViewParent Parent { get; internal set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
-        public Drawable Background { get; set; } = new ColorDrawable(new Color(0));
+        /// <summary>None until set, as for a view made in code on a device.</summary>
+        public Drawable Background { get; set; }
         public Android.Animation.StateListAnimator StateListAnimator { get; set; }
         public Android.Content.Res.Resources Resources => Context.Resources;
         public virtual StatusBarVisibility SystemUiVisibility
