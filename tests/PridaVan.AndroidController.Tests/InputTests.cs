@@ -32,10 +32,11 @@ namespace PridaVan.AndroidController.Tests
             Assert.True(server.Printed("joystick left x=110 y=0\njoystick left x=0 y=0"));
 
             phone.Execute("touch joystickArrowsControl down 75 75");
+            phone.Execute("touch joystickArrowsControl move 80 75");
             phone.Execute("touch joystickArrowsControl move 75 0");
             phone.Execute("touch joystickArrowsControl move 150 75");
             phone.Execute("touch joystickArrowsControl up 150 75");
-            Assert.True(server.Printed("joystick arrow Up\njoystick arrow Right\njoystick arrow None"));
+            Assert.True(server.Printed("joystick left x=0 y=0\njoystick arrow Up\njoystick arrow Right\njoystick arrow None"));
             phone.Execute("quit");
         }
 

@@ -149,7 +149,7 @@ namespace PridaVan.AndroidController.CustomControls
 
                         right = left + v.Width;
 
-                        top = tempY + (int)_originalX;
+                        top = tempY + (int)_originalY;
 
                         bottom = top + v.Height;
                     }
@@ -199,8 +199,10 @@ namespace PridaVan.AndroidController.CustomControls
         void InformParentAboutChange(double distanceFromZero, double angle)
         {
             var changed = false;
-            if(distanceFromZero <= 1 && _currentState != ArrowType.None)
+            if(distanceFromZero <= 1)
             {
+                if(_currentState == ArrowType.None) return;
+
                 _currentState = ArrowType.None;
                 changed = true;
             }

@@ -143,7 +143,7 @@ namespace PridaVan.AndroidController.CustomControls
 
                         right = left + v.Width;
 
-                        top = tempY + (int)_originalX;
+                        top = tempY + (int)_originalY;
 
                         bottom = top + v.Height;
                     }
