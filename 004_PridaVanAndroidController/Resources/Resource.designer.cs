@@ -130,38 +130,39 @@ namespace PridaVan.AndroidController
 
 		public partial class Layout
 		{
-			public const int HpgJoysticksControllerFragment = 0x7f0c0000;
-			public const int HpgLightControllerFragment = 0x7f0c0001;
-			public const int HpgLightFreeControllerFragment = 0x7f0c0002;
-			public const int HpgPsControllerFragment = 0x7f0c0003;
-			public const int MainControllerActivity = 0x7f0c0004;
-			public const int arrows_layout = 0x7f0c0005;
-			public const int buttons_control = 0x7f0c0006;
-			public const int fragment_dialog_about = 0x7f0c0007;
-			public const int fragment_dialog_before_connection_free = 0x7f0c0008;
-			public const int fragment_dialog_card_buy_pro = 0x7f0c0009;
-			public const int fragment_dialog_card_connect_with_free_time = 0x7f0c000a;
-			public const int fragment_dialog_card_free_ad = 0x7f0c000b;
-			public const int fragment_dialog_connection_server = 0x7f0c000c;
-			public const int fragment_dialog_connection_server_auto_search = 0x7f0c000d;
-			public const int fragment_dialog_connection_server_manual_connection = 0x7f0c000e;
-			public const int fragment_dialog_contact_me = 0x7f0c000f;
-			public const int fragment_dialog_error = 0x7f0c0010;
-			public const int fragment_dialog_options = 0x7f0c0011;
-			public const int fragment_dialog_pro = 0x7f0c0012;
-			public const int fragment_dialog_select_theme = 0x7f0c0013;
-			public const int fragment_dialog_start_guide = 0x7f0c0014;
-			public const int fragment_game_pad_mivavik_light = 0x7f0c0015;
-			public const int game_server_item = 0x7f0c0016;
-			public const int game_server_placeholder_item = 0x7f0c0017;
-			public const int joystick_arrows_control = 0x7f0c0018;
-			public const int popup_before_connect = 0x7f0c0019;
-			public const int popup_content = 0x7f0c001a;
-			public const int popup_loading = 0x7f0c001b;
-			public const int selected_theme_signed_icon = 0x7f0c001c;
-			public const int settings_menu_item = 0x7f0c001d;
-			public const int time_progress_control = 0x7f0c001e;
-			public const int upper_buttons_control = 0x7f0c001f;
+			public const int HpgDarkControllerFragment = 0x7f0c0000;
+			public const int HpgJoysticksControllerFragment = 0x7f0c0001;
+			public const int HpgLightControllerFragment = 0x7f0c0002;
+			public const int HpgLightFreeControllerFragment = 0x7f0c0003;
+			public const int HpgPsControllerFragment = 0x7f0c0004;
+			public const int MainControllerActivity = 0x7f0c0005;
+			public const int arrows_layout = 0x7f0c0006;
+			public const int buttons_control = 0x7f0c0007;
+			public const int fragment_dialog_about = 0x7f0c0008;
+			public const int fragment_dialog_before_connection_free = 0x7f0c0009;
+			public const int fragment_dialog_card_buy_pro = 0x7f0c000a;
+			public const int fragment_dialog_card_connect_with_free_time = 0x7f0c000b;
+			public const int fragment_dialog_card_free_ad = 0x7f0c000c;
+			public const int fragment_dialog_connection_server = 0x7f0c000d;
+			public const int fragment_dialog_connection_server_auto_search = 0x7f0c000e;
+			public const int fragment_dialog_connection_server_manual_connection = 0x7f0c000f;
+			public const int fragment_dialog_contact_me = 0x7f0c0010;
+			public const int fragment_dialog_error = 0x7f0c0011;
+			public const int fragment_dialog_options = 0x7f0c0012;
+			public const int fragment_dialog_pro = 0x7f0c0013;
+			public const int fragment_dialog_select_theme = 0x7f0c0014;
+			public const int fragment_dialog_start_guide = 0x7f0c0015;
+			public const int fragment_game_pad_mivavik_light = 0x7f0c0016;
+			public const int game_server_item = 0x7f0c0017;
+			public const int game_server_placeholder_item = 0x7f0c0018;
+			public const int joystick_arrows_control = 0x7f0c0019;
+			public const int popup_before_connect = 0x7f0c001a;
+			public const int popup_content = 0x7f0c001b;
+			public const int popup_loading = 0x7f0c001c;
+			public const int selected_theme_signed_icon = 0x7f0c001d;
+			public const int settings_menu_item = 0x7f0c001e;
+			public const int time_progress_control = 0x7f0c001f;
+			public const int upper_buttons_control = 0x7f0c0020;
 		}
 
 		public partial class String
@@ -226,11 +227,6 @@ namespace PridaVan.AndroidController
 			public const int AppThemeAndroidController = 0x7f0e0001;
 			public const int AppThemeAndroidFreeController = 0x7f0e0002;
 			public const int AppThemeAndroidRetroPsController = 0x7f0e0003;
-		}
-
-		public partial class Xml
-		{
-			public const int fragment_keyboard_mivavik_light = 0x7f0f0000;
 		}
 
 		public partial class Styleable

@@ -1,5 +1,5 @@
 /*
- * Dark gamepad screen. It inflates HpgLightControllerFragment under the controller theme through
+ * Dark gamepad screen. It inflates HpgDarkControllerFragment under the controller theme through
  * the base class and attaches six controllers to that view: shoulder buttons, menu buttons, face
  * buttons, the arrow pad, the joystick arrows and the joysticks. The parameterless constructor
  * resolves every controller from App.Container, which lets Android recreate the fragment; the
@@ -31,7 +31,7 @@ namespace PridaVan.AndroidController.Fragments.GamePads
         private readonly JoysticksController _joysticksController;
 
         // Ctr
-        public MivavikDarkGamePadFragment() : base(Resource.Layout.HpgLightControllerFragment, Resource.Style.AppThemeAndroidController)
+        public MivavikDarkGamePadFragment() : base(Resource.Layout.HpgDarkControllerFragment, Resource.Style.AppThemeAndroidController)
         {
             _upperButtonsController = App.Container.Resolve<L1L2R1R2ButtonsController>();
             _xBoxMenuButtonsController = App.Container.Resolve<XBoxMenuButtonsController>();
@@ -49,7 +49,7 @@ namespace PridaVan.AndroidController.Fragments.GamePads
             JoystickArrowsController joystickArrowsController,
             JoysticksController joysticksController
         )
-            : base(mainController, Resource.Layout.HpgLightControllerFragment, Resource.Style.AppThemeAndroidController)
+            : base(mainController, Resource.Layout.HpgDarkControllerFragment, Resource.Style.AppThemeAndroidController)
         {
             _upperButtonsController = upperButtonsController;
             _xBoxMenuButtonsController = xBoxMenuButtonsController;

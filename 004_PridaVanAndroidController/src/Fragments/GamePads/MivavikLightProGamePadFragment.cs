@@ -22,11 +22,11 @@ namespace PridaVan.AndroidController.Fragments.GamePads
         
         /// <summary>
         /// Android recreates fragments through a parameterless constructor. This one resolves each
-        /// controller from App.Container and passes only the layout and keyboard XML resources to
-        /// the base.
+        /// controller from App.Container and passes only the layout and the controller theme to the
+        /// base.
         /// </summary>
         public MivavikLightProGamePadFragment() 
-            : base(Resource.Layout.fragment_game_pad_mivavik_light, Resource.Xml.fragment_keyboard_mivavik_light)
+            : base(Resource.Layout.fragment_game_pad_mivavik_light, Resource.Style.AppThemeAndroidController)
         {
             _upperButtonsController = App.Container.Resolve<L1L2R1R2ButtonsController>();
             _xBoxMenuButtonsController = App.Container.Resolve<XBoxMenuButtonsController>();
@@ -51,7 +51,7 @@ namespace PridaVan.AndroidController.Fragments.GamePads
             : base(
                   mainController, 
                   Resource.Layout.fragment_game_pad_mivavik_light, 
-                  Resource.Xml.fragment_keyboard_mivavik_light)
+                  Resource.Style.AppThemeAndroidController)
         {
             _upperButtonsController = upperButtonsController;
             _xBoxMenuButtonsController = xBoxMenuButtonsController;
