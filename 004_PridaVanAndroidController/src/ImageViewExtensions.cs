@@ -18,6 +18,7 @@ public static class ImageViewExtensions
                 button.Pressed = true;
                 break;
             case MotionEventActions.Up:
+            case MotionEventActions.Cancel:
             case MotionEventActions.HoverExit:
                 button.Pressed = false;
                 break;

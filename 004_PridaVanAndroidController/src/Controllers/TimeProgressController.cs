@@ -111,9 +111,9 @@ namespace PridaVan.AndroidController.Controllers
                 // Progress counts up as time is used, so the bars show what remains: e.Progress 25
                 // fills them to 75.
                 _progressBarBlue.Progress = _progressBarRed.Progress = 100 - e.Progress;
-                // Only above one hour is the hours field shown: 1 h 30 min prints 01:30:00, while
+                // From one hour on the hours field is shown: 1 h 30 min prints 01:30:00, while
                 // 45 min prints 45:00.
-                if (e.RemaningTime > TimeSpan.FromMinutes(60))
+                if (e.RemaningTime >= TimeSpan.FromMinutes(60))
                 {
                     _progressText.Text = e.RemaningTime.ToString("hh\\:mm\\:ss");
                 }

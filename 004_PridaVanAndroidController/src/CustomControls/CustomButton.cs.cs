@@ -78,12 +78,14 @@ namespace PridaVan.AndroidController.CustomControls
             // the pressed text size and shadow radius.
             var styleResId = context.ObtainStyledAttributes(attrs, Resource.Styleable.ControllerButton);
             Initialize(context, styleResId);
+            styleResId.Recycle();
         }
 
         public CustomButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
             var styleAttribute2 = context.ObtainStyledAttributes(attrs, Resource.Styleable.ControllerButton);
             Initialize(context, styleAttribute2);
+            styleAttribute2.Recycle();
         }
 
         private void Initialize(Context context, TypedArray typeArray)

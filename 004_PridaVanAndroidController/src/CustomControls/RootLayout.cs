@@ -97,6 +97,10 @@ namespace PridaVan.AndroidController.CustomControls
                     var actionIndex2 = e.ActionIndex;
                     _activePointersStore.ActivePointersIds.Remove(e.GetPointerId(actionIndex2));
                     return false;
+                // A cancel ends the whole gesture, so no pointer stays tracked.
+                case MotionEventActions.Cancel:
+                    _activePointersStore.ActivePointersIds.Clear();
+                    return false;
                 // Returning true on Move takes the stream away from the children, and later events
                 // go to OnTouchEvent, where they are forwarded by hand.
                 case MotionEventActions.Move:
@@ -149,9 +153,11 @@ namespace PridaVan.AndroidController.CustomControls
                 case MotionEventActions.PointerUp:
                     _activePointersStore.ActivePointersIds.Remove(e.GetPointerId(e.ActionIndex));
                     return;
+                case MotionEventActions.Cancel:
+                    _activePointersStore.ActivePointersIds.Clear();
+                    return;
                 // These actions add or remove no pointer, so the set is left unchanged.
                 case MotionEventActions.Move:
-                case MotionEventActions.Cancel:
                 case MotionEventActions.Outside:
                     return;
             }

@@ -13,21 +13,21 @@ namespace PridaVan.AndroidController.Extensions
     public static class ButtonExtensions
     {
         /// <summary>
-        /// Interprets ACTION_DOWN & ACTION_UP of <see cref="MotionEventActions"/> as a button state
+        /// Interprets ACTION_DOWN, ACTION_UP & ACTION_CANCEL of <see cref="MotionEventActions"/> as a button state
         /// </summary>
         /// <param name="button"></param>
         /// <param name="action"></param>
         public static void UpdateState(this Button button, MotionEventActions action)
         {
-            // Only Down and Up change the state. Move, Cancel and pointer-down or pointer-up
-            // actions leave Pressed as it was, so after a Cancel it stays true until an Up
-            // arrives.
+            // Only Down, Up and Cancel change the state. Move and pointer-down or pointer-up
+            // actions leave Pressed as it was.
             switch (action)
             {
                 case MotionEventActions.Down:
                     button.Pressed = true;
                     break;
                 case MotionEventActions.Up:
+                case MotionEventActions.Cancel:
                     button.Pressed = false;
                     break;
             }

@@ -70,6 +70,10 @@ namespace PridaVan.AndroidController.BusinessLogic.GameServerList
                 img.SetImageBitmap(item.Icon);
 
             }
+            else
+            {
+                img.SetImageBitmap(null);
+            }
 
             return view;
         }
