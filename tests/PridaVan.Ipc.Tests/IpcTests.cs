@@ -103,6 +103,33 @@ namespace PridaVan.Ipc.Tests
             using (var client = new IpcRestClient(_serializer, new TestLogger(), "127.0.0.1:47212"))
             {
                 Assert.False(client.TryRequest(new ControllerDisconnectRequest(1), shortWait));
+                // The same client asks again after each timeout.
+                Assert.False(client.TryRequest(new ServerInfoRequest(), out ServerInfoResponse _, shortWait));
+                Assert.True(client.TryRequest(new HeartbeatRequest(1), out HeartbeatResponse answer, Wait) && answer.IsConnected);
+            }
+        }
+
+        [Fact]
+        public void RestServerKeepsServingAfterFailedRequests()
+        {
+            var shortWait = TimeSpan.FromSeconds(1);
+            using (var server = StartRestServer(_serializer, 47213, s =>
+            {
+                s.Respond<HeartbeatRequest, HeartbeatResponse>(r => r.ControllerId == 1 ? null : new HeartbeatResponse(true));
+                s.Respond<ServerInfoRequest, ServerInfoResponse>(r => throw new InvalidOperationException("broken"));
+                s.Respond<ControllerDisconnectRequest>(r => throw new InvalidOperationException("broken"));
+            }))
+            using (var client = new IpcRestClient(_serializer, new TestLogger(), "127.0.0.1:47213"))
+            using (var raw = new RequestSocket(">tcp://127.0.0.1:47213"))
+            {
+                Assert.False(client.TryRequest(new HeartbeatRequest(1), out HeartbeatResponse response, shortWait));
+                Assert.False(client.TryRequest(new ServerInfoRequest(), out ServerInfoResponse _, shortWait));
+                Assert.Equal("IPC server errors", Assert.Throws<Exception>(() => client.TryRequest(new ControllerDisconnectRequest(1), Wait)).Message);
+                // A disconnect whose data does not deserialize gets the error signal too.
+                raw.SendMoreFrame(new byte[] { 1 }).SendFrame(new byte[] { 0x0F });
+                Assert.True(raw.TryReceiveSignal(Wait, out bool ok));
+                Assert.False(ok);
+                Assert.True(client.TryRequest(new HeartbeatRequest(2), out response, Wait) && response.IsConnected);
             }
         }
 
@@ -115,8 +142,10 @@ namespace PridaVan.Ipc.Tests
             {
                 sink.Handle<ButtonStateChangedRequest>(m => received.Add(m));
                 sink.Handle<JoystickArrowStateChangedRequest>(m => received.Add(m));
+                sink.Handle<JoystickStateChangedRequest>(m => throw new InvalidOperationException("broken"));
                 sink.StartServerAsync();
 
+                client.Push(new JoystickStateChangedRequest(true, 1, 2));
                 client.Push(new ButtonStateChangedRequest(ButtonType.L2, true));
                 client.PushWithTopic(new byte[] { 9 }, new JoystickArrowStateChangedRequest(ArrowType.Up | ArrowType.Right));
 
@@ -136,14 +165,15 @@ namespace PridaVan.Ipc.Tests
             using (var publisher = new PublisherSocket(">tcp://127.0.0.1:47231"))
             {
                 proxy.StartServerAsync();
-                local.Handle<ButtonStateChangedRequest>(m => received.Add(m));
+                // A message whose handler throws (X) leaves the local sink receiving.
+                local.Handle<ButtonStateChangedRequest>(m => received.Add(m.ButtonType == ButtonType.X ? throw new InvalidOperationException("broken") : m));
                 local.StartServerAsync();
 
                 // Subscriptions reach the publisher some time after connecting, so send until heard.
                 ButtonStateChangedRequest heard = null;
                 for (var i = 0; i < 80 && heard == null; i++)
                 {
-                    foreach (var (topic, button) in new[] { ((byte)6, ButtonType.B), ((byte)5, ButtonType.A) })
+                    foreach (var (topic, button) in new[] { ((byte)5, ButtonType.X), ((byte)6, ButtonType.B), ((byte)5, ButtonType.A) })
                     {
                         publisher.SendMoreFrame(new[] { topic }).SendMoreFrame(new byte[] { 0 })
                             .SendFrame(_serializer.MessageToBytes(new ButtonStateChangedRequest(button, true)));

@@ -10,14 +10,16 @@ namespace PridaVan.Ipc.Base.Services.Client
 {
     public class IpcRestClient : IIpcRestClient, IDisposable
     {
-        private readonly RequestSocket _requestSocket;
+        private RequestSocket _requestSocket;
         private readonly IIpcSerializer _serializer;
         private readonly ILogger _logger;
+        private readonly string _address;
 
         public IpcRestClient(IIpcSerializer serializer, ILogger logger, string address = "localhost:5555")
         {
             _serializer = serializer;
             _logger = logger;
+            _address = address;
             _requestSocket = new RequestSocket(">tcp://" + address);
         }
         public TResponse Request<TRequest, TResponse>(TRequest request)
@@ -62,6 +64,7 @@ namespace PridaVan.Ipc.Base.Services.Client
                 response = _serializer.BytesToMessage<TResponse>(ba);
                 return true;
             }
+            ReopenSocket();
             return false;
         }
 
@@ -87,9 +90,16 @@ namespace PridaVan.Ipc.Base.Services.Client
                     throw new Exception("IPC server errors");
                 return true;
             }
+            ReopenSocket();
             return false;
         }
 
+        // A request socket sends again only after the reply, so one whose reply timed out is replaced.
+        private void ReopenSocket()
+        {
+            _requestSocket.Dispose();
+            _requestSocket = new RequestSocket(">tcp://" + _address);
+        }
 
         #region IDisposable Support
         private bool _disposed;

@@ -133,23 +133,37 @@ namespace PridaVan.Ipc.Base.Services.Server
                             {
                                 if (_requestTypeMap.ContainsKey(type[0]))
                                 {
-                                    var request = _serializer.BytesToMessage(_requestTypeMap[type[0]], data);
-                                    var action = _responseMap[type[0]];
+                                    try
+                                    {
+                                        var request = _serializer.BytesToMessage(_requestTypeMap[type[0]], data);
+                                        var action = _responseMap[type[0]];
 
-                                    if (action.Method.ReturnType == typeof(void))
-                                    {
-                                        action.DynamicInvoke(request);
-                                        socket.SendMoreFrame(id.Buffer)
-                                        .SendMoreFrameEmpty()
-                                        .SignalOK();
+                                        if (action.Method.ReturnType == typeof(void))
+                                        {
+                                            action.DynamicInvoke(request);
+                                            socket.SendMoreFrame(id.Buffer)
+                                            .SendMoreFrameEmpty()
+                                            .SignalOK();
+                                        }
+                                        else
+                                        {
+                                            var response = action.DynamicInvoke(request);
+                                            var bytes = _serializer.MessageToBytes(response.GetType(), response);
+                                            socket.SendMoreFrame(id.Buffer)
+                                            .SendMoreFrameEmpty()
+                                            .SendFrame(bytes);
+                                        }
                                     }
-                                    else
+                                    catch (Exception)
                                     {
-                                        var response = action.DynamicInvoke(request);
-                                        var bytes = _serializer.MessageToBytes(response.GetType(), response);
-                                        socket.SendMoreFrame(id.Buffer)
-                                        .SendMoreFrameEmpty()
-                                        .SendFrame(bytes);
+                                        // A request that does not deserialize, or whose handler throws or returns no response, gets
+                                        // the error signal where its client waits for a signal; a response has no error form.
+                                        if (_responseMap[type[0]].Method.ReturnType == typeof(void))
+                                        {
+                                            socket.SendMoreFrame(id.Buffer)
+                                            .SendMoreFrameEmpty()
+                                            .SignalError();
+                                        }
                                     }
 
 

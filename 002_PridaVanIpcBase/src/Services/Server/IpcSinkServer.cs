@@ -80,10 +80,17 @@ namespace PridaVan.Ipc.Base.Services.Server
                             {
                                 if (_requestTypeMap.ContainsKey(type[0]))
                                 {
-                                    var request = _serializer.BytesToMessage(_requestTypeMap[type[0]], data);
-                                    var action = _responseMap[type[0]];
+                                    try
+                                    {
+                                        var request = _serializer.BytesToMessage(_requestTypeMap[type[0]], data);
+                                        var action = _responseMap[type[0]];
 
-                                    action.DynamicInvoke(request);
+                                        action.DynamicInvoke(request);
+                                    }
+                                    catch (Exception)
+                                    {
+                                        // A message that does not deserialize or whose handler throws is dropped; later ones go on.
+                                    }
                                     
                                 }
                             }
