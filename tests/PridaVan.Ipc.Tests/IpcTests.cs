@@ -7,6 +7,7 @@ using NetMQ.Sockets;
 using PridaVan.Common;
 using PridaVan.Ipc.Base;
 using PridaVan.Ipc.Base.Abstraction;
+using PridaVan.Ipc.Base.Helpers;
 using PridaVan.Ipc.Base.Serializer;
 using PridaVan.Ipc.Base.Services;
 using PridaVan.Ipc.Base.Services.Client;
@@ -206,15 +207,51 @@ namespace PridaVan.Ipc.Tests
                 Assert.True(heard.TryTake(out ServerBroadcastDto dto, TimeSpan.FromSeconds(30)));
                 Assert.Equal("127.0.0.1:5557", dto.RestAddress);
                 Assert.Empty(logger.Errors);
+                // Both the broadcaster's and the listener's beacon listen on the port.
+                Assert.True(ConnectionHelper.IsUdpPortTaken(48911));
             }
         }
 
         [Fact]
-        public void ListenerStoppedRightAfterItsStartStops()
+        public void ListenerSkipsForeignBeacons()
+        {
+            var heard = new BlockingCollection<ServerBroadcastDto>();
+            var logger = new TestLogger();
+            IIpcBroadcaster broadcaster = new IpcBroadcaster(_serializer, 48914, true);
+            using (broadcaster)
+            using (var foreign = new NetMQBeacon())
+            using (IIpcBroadcastListener<ServerBroadcastDto> listener = new IpcBroadcastListener<ServerBroadcastDto>(_serializer, logger, 48914, true))
+            {
+                listener.OnBroadcastsReceive += (sender, e) => heard.Add(e.Dto);
+                listener.StartListenningAsync();
+                foreign.Configure(48914, "loopback");
+                foreign.Publish(new byte[] { 0x0F }, TimeSpan.FromMilliseconds(200));
+                Assert.True(SpinWait.SpinUntil(() => !logger.Errors.IsEmpty, Wait));
+                broadcaster.StartBroadcastingAsync(new[] { "127.0.0.1" }, "5557");
+
+                Assert.True(heard.TryTake(out ServerBroadcastDto dto, TimeSpan.FromSeconds(30)));
+                Assert.Contains(logger.Errors, e => e.StartsWith("Error while deserializing broadcast message"));
+            }
+        }
+
+        [Fact]
+        public void ListenerBroadcasterAndProxyStopRightAfterStartAndStartAgain()
         {
             var listener = new IpcBroadcastListener<ServerBroadcastDto>(_serializer, new TestLogger(), 48912, true);
-            listener.StartListenningAsync();
-            Assert.True(Task.Run(listener.Dispose).Wait(TimeSpan.FromSeconds(10)));
+            var broadcaster = new IpcBroadcaster(_serializer, 48913, true);
+            Assert.True(Task.Run(() =>
+            {
+                for (var i = 0; i < 3; i++)
+                {
+                    listener.StartListenningAsync();
+                    listener.StopListenning();
+                    broadcaster.StartBroadcastingAsync(new[] { "127.0.0.1" }, "5557");
+                    broadcaster.StopBroadcasting();
+                    var proxy = new IpcSinkServerProxy($"inproc://stoppedProxyFront{i}", $"inproc://stoppedProxyBack{i}", true);
+                    proxy.StartServerAsync();
+                    proxy.Dispose();
+                }
+            }).Wait(TimeSpan.FromSeconds(20)));
         }
 
         [Fact]

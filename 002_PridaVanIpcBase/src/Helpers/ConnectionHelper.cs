@@ -1,6 +1,5 @@
 /*
- * Checks the machine's active UDP listeners and returns true only when exactly one of them matches
- * the given port.
+ * Checks the machine's active UDP listeners and returns true when any of them matches the given port.
  */
 using System.Linq;
 using System.Net.NetworkInformation;
@@ -10,6 +9,6 @@ namespace PridaVan.Ipc.Base.Helpers
     public static class ConnectionHelper
     {
         public static bool IsUdpPortTaken(int port)
-            => IPGlobalProperties.GetIPGlobalProperties().GetActiveUdpListeners().Where(p => p.Port == port).Count() == 1;
+            => IPGlobalProperties.GetIPGlobalProperties().GetActiveUdpListeners().Any(p => p.Port == port);
     }
 }

@@ -94,6 +94,7 @@ namespace PridaVan.Ipc.Base.Services.Client
                 }
 
                 _receiverThread = null;
+                _stopCalled = false;
             }
         }
         
@@ -125,7 +126,16 @@ namespace PridaVan.Ipc.Base.Services.Client
         {
             BeaconMessage msg = _beacon.Receive();
 
-            var broadcastMessage = _serializer.BytesToMessage<TBroadcastDto>(msg.Bytes) as TBroadcastDto;
+            TBroadcastDto broadcastMessage;
+            try
+            {
+                broadcastMessage = _serializer.BytesToMessage<TBroadcastDto>(msg.Bytes) as TBroadcastDto;
+            }
+            catch (Exception ex)
+            {
+                _logger.Error("Error while deserializing broadcast message", ex);
+                return;
+            }
 
             if (broadcastMessage == null)
             {

@@ -107,7 +107,13 @@ namespace PridaVan.Ipc.Base.Services.Server
             {
                 if (_beaconThread == null) return;
 
-                _poller.Stop();
+                // Right after a start the poller may be unset or an earlier one; Stop must reach the running one, or
+                // Join waits for ever.
+                SpinWait.SpinUntil(() => _poller != null && _poller.IsRunning || !_beaconThread.IsAlive);
+                if (_poller != null && _poller.IsRunning)
+                {
+                    _poller.Stop();
+                }
 
                 if ((_beaconThread.ThreadState & ThreadState.Running) == 0)
                     _beaconThread.Join();

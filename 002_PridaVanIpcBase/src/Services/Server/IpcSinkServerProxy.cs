@@ -74,7 +74,15 @@ namespace PridaVan.Ipc.Base.Services.Server
             {
                 if (_serverThread == null) return;
 
-                _proxy.Stop();
+                // Right after a start the proxy may not be made or started yet (its Stop then throws); Stop must
+                // reach it, or Join waits for ever.
+                SpinWait.SpinUntil(() =>
+                {
+                    var proxy = _proxy;
+                    if (proxy == null) return !_serverThread.IsAlive;
+                    try { proxy.Stop(); return true; }
+                    catch (InvalidOperationException) { return false; }
+                });
                 if ((_serverThread.ThreadState & ThreadState.Running) == 0)
                 {
                     _serverThread.Join();
