@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using Android.Gms.Ads.Rewarded;
 using Autofac;
 using PridaVan.AndroidController.Abstractions;
 using Xamarin.Essentials;
@@ -60,7 +61,7 @@ namespace PridaVan.AndroidController.Tests
         }
 
         [Fact]
-        public void WatchedAd_AddsTwentyMinutes_AndConnectsWithoutTheAdQuestion()
+        public void WatchedAd_AfterOneThatFailedToShow_AddsTwentyMinutes_AndConnectsWithoutTheAdQuestion()
         {
             using var server = new PcServerProcess();
             using var phone = Driving.StartedPhone();
@@ -68,6 +69,10 @@ namespace PridaVan.AndroidController.Tests
             phone.TypeAddress("127.0.0.1");
             phone.Execute("tap manualConnectButton");
             phone.Until("buttonWatchAdd Button \"Watch an ad\"");
+            var showing = typeof(RewardedAd).GetProperty("Showing");
+            showing.SetValue(null, new RewardedAd(null, "another app's ad"));
+            Assert.Contains("toast: The ad could not be loaded.", phone.Execute("tap buttonWatchAdd"));
+            showing.SetValue(null, null);
             phone.Execute("tap buttonWatchAdd");
             phone.Execute("ad watch");
             phone.Execute("ad close");

@@ -2,8 +2,9 @@
  * Loads and shows one rewarded video ad at a time and turns SDK callbacks into its own events.
  * RequestNewAd builds and loads a new ad unless one is already loaded or being shown, and a
  * successful load sets AdIsReady. ShowAd sets the running flag and clears AdIsReady. Closing the
- * ad clears the running flag, after which a new request can go ahead. Rewards are forwarded with
- * the SDK's amount, and ConnectionTimeManager counts each one as a watched ad.
+ * ad, or its failure to show, clears the running flag, after which a new request can go ahead.
+ * Rewards are forwarded with the SDK's amount, and ConnectionTimeManager counts each one as a
+ * watched ad.
  */
 using System;
 using Android.Content;
@@ -23,8 +24,8 @@ namespace PridaVan.AndroidController.BusinessLogic.Ads
         private readonly ILogger _logger;
         private RewardedAd _ad;
         /// <summary>
-        /// Set from ShowAd until the closed callback; while set, it blocks both new requests and a
-        /// second show.
+        /// Set from ShowAd until the closed or failed-to-show callback; while set, it blocks both new
+        /// requests and a second show.
         /// </summary>
         private bool _currentAddIsRunning;
 
@@ -87,7 +88,10 @@ namespace PridaVan.AndroidController.BusinessLogic.Ads
         
        private void OnAddFailedToLoad(int errorCode)
         {
-            // Used for both load and show failures; it only logs the code and raises the event.
+            // Used for both load and show failures. A show failure ends the running ad as a close
+            // does (RequestNewAd starts no load while an ad runs); then the code is logged and the
+            // event raised.
+            _currentAddIsRunning = false;
             _logger.Warning($"Can't load add, err {errorCode}");
             _eventRaiser.SafeRaiseEvents(OnAdFailedToLoadEvent, nameof(OnAdFailedToLoadEvent), this);
         }
