@@ -1,3 +1,5 @@
+using Autofac;
+using PridaVan.AndroidController.Abstractions;
 using Xamarin.Essentials;
 using Xunit;
 
@@ -129,11 +131,22 @@ namespace PridaVan.AndroidController.Tests
                 phone.Execute("quit");
             }
 
+            using (var odd = new PcServerProcess("--version", "2.0.x"))
+            using (var phone = Driving.StartedPhone())
+            {
+                phone.OpenConnectDialog();
+                phone.TypeAddress("127.0.0.1");
+                phone.Execute("tap manualConnectButton");
+                phone.Until("does not work with this app");
+                phone.Execute("quit");
+            }
+
             using (var full = new PcServerProcess("--max", "0"))
             using (var phone = Driving.StartedPhone())
             {
                 phone.ConnectManually();
                 Assert.Contains("Server is full", phone.Until("toast: Could not connect"));
+                Assert.Contains("max number of players", App.Container.Resolve<IErrorFormatter>().FormatServerError("ERR102"));
                 phone.Execute("quit");
             }
         }

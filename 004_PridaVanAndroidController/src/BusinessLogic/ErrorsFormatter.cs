@@ -53,8 +53,9 @@ namespace PridaVan.AndroidController.BusinessLogic
 
         /// <summary>
         /// Null or empty input is logged and answered with the ERR001 text. Input whose length is
-        /// not exactly five characters comes back unchanged. Only five-character strings are looked
-        /// up, and a miss there is logged and also answered with the ERR001 text.
+        /// not exactly six characters (the length of a code such as ERR102) comes back unchanged.
+        /// Only six-character strings are looked up, and a miss there is logged and also answered
+        /// with the ERR001 text.
         /// </summary>
         public string FormatServerError(string serverError)
         {
@@ -64,7 +65,7 @@ namespace PridaVan.AndroidController.BusinessLogic
                 return _serverMessage["ERR001"];
             }
 
-            if (serverError.Length != 5)
+            if (serverError.Length != 6)
             {
                 return serverError;
             }

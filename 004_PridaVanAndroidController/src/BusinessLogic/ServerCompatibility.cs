@@ -21,7 +21,7 @@ namespace PridaVan.AndroidController.BusinessLogic
 				return false;
 			}
 
-			if (new Version(versionText) < _minimumServerVersion)
+			if (!Version.TryParse(versionText, out Version version) || version < _minimumServerVersion)
 			{
 				return false;
 			}
