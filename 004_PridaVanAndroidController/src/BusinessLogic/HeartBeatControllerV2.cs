@@ -91,13 +91,23 @@ namespace PridaVan.AndroidController.BusinessLogic
 			}
 
 			// The request has a 3 s timeout; failing to get an answer and getting IsConnected
-			// false are treated alike.
-			if (!_restClient.TryRequest(new Ipc.Messages.HeartbeatRequest(_controllerId), out Ipc.Messages.HeartbeatResponse response, new TimeSpan(0, 0, 3))
-				|| !response.IsConnected)
+			// false are treated alike. It runs under the lock, so Stop or Start cannot dispose or
+			// replace the client meanwhile, and a tick that comes after a Stop sends nothing.
+			bool lost;
+			lock (_locker)
 			{
-				StopInternal();
-				// Stops without taking the lock, then raises Disconnected with null arguments;
-				// AppStateModel's handler does the rest of the teardown.
+				lost = _isRunning && (!_restClient.TryRequest(new Ipc.Messages.HeartbeatRequest(_controllerId), out Ipc.Messages.HeartbeatResponse response, new TimeSpan(0, 0, 3))
+					|| !response.IsConnected);
+				if (lost)
+				{
+					StopInternal();
+				}
+			}
+			if (lost)
+			{
+				// Raises Disconnected with null arguments outside the lock, as AppStateModel's
+				// handler, which does the rest of the teardown, may wait on a Disconnect that is
+				// stopping this controller.
 				_eventRaiser.SafeRaiseEvents(Disconnected, nameof(Disconnected), this, null);
 			}
 
@@ -120,7 +130,8 @@ namespace PridaVan.AndroidController.BusinessLogic
 		private bool disposedValue = false;
 
 		/// <summary>
-		/// Stops only if running; disposedValue makes repeated calls do nothing.
+		/// Stops only if running, then disposes the timer and the cancellation source;
+		/// disposedValue makes repeated calls do nothing.
 		/// </summary>
 		protected virtual void Dispose(bool disposing)
 		{
@@ -132,6 +143,9 @@ namespace PridaVan.AndroidController.BusinessLogic
 					{
 						Stop();
 					}
+					// The gate is kept: a tick that began before the stop may still use it.
+					_timer.Dispose();
+					_cancellationTokenSource.Dispose();
 				}
 				disposedValue = true;
 			}
