@@ -70,7 +70,7 @@ namespace PridaVan.AndroidController
             HideSystemUI();
 
             // If the configuration is not landscape, setup ends here, and no visibility handler,
-            // services or ads are set up.
+            // services or ads are set up; stop, destroy and Back then find no model or switcher.
             if (this.Resources.Configuration.Orientation != Android.Content.Res.Orientation.Landscape)
             {                   
                 return;
@@ -109,14 +109,14 @@ namespace PridaVan.AndroidController
             base.OnDestroy();
             // In the normal lifecycle OnStop has already disconnected immediately; this call
             // passes false and is followed by closing every IPC connection.
-            _appStateModel.Disconnect(false);
+            _appStateModel?.Disconnect(false);
             IpcService.CloseIpcConnections();
         }
 
         protected override void OnStop()
         {
             // Disconnects as soon as the activity is no longer visible, before base.OnStop runs.
-            _appStateModel.Disconnect(updateListeners: true);
+            _appStateModel?.Disconnect(updateListeners: true);
             base.OnStop();
         }
 
@@ -134,7 +134,7 @@ namespace PridaVan.AndroidController
         public override void OnBackPressed()
         {
             // base.OnBackPressed is not called, so Back never finishes the activity from here.
-            _mainDialogsFragmentSwitcher.CloseDialogFragment();
+            _mainDialogsFragmentSwitcher?.CloseDialogFragment();
         }
 
         void HideSystemUI()

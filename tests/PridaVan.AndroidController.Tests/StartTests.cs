@@ -35,6 +35,25 @@ namespace PridaVan.AndroidController.Tests
         }
 
         [Fact]
+        public void ActivityCreatedBeforeLandscape_TakesBack_StopAndDestroy()
+        {
+            using var phone = NewPhone(out _);
+            System.Exception thrown = null;
+            phone.Send(_ => thrown = Record.Exception(() =>
+            {
+                Android.Content.Res.Resources.Current.Configuration.Orientation = Android.Content.Res.Orientation.Portrait;
+                var activity = new MainControllerActivity();
+                activity.PerformCreate(null);
+                activity.PerformStart();
+                activity.OnBackPressed();
+                activity.PerformStop();
+                activity.PerformDestroy();
+            }), null);
+            Assert.Null(thrown);
+            phone.Execute("quit");
+        }
+
+        [Fact]
         public void SecondStart_OfTheSameVersion_ShowsNoStartGuide()
         {
             using (var first = NewPhone(out _))
