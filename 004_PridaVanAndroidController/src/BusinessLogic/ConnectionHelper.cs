@@ -20,6 +20,7 @@ namespace PridaVan.AndroidController.BusinessLogic
     {
         private readonly IErrorFormatter _errorFormatter;
         private readonly IAppCenterManager _appCenterManager;
+        private WifiManager.MulticastLock _multicastLock;
 
         public ConnectionHelper(IErrorFormatter errorFormatter, IAppCenterManager appCenterManager)
         {
@@ -42,11 +43,13 @@ namespace PridaVan.AndroidController.BusinessLogic
                 }
 
                 // Acquiring a multicast lock makes the Wi-Fi stack pass multicast packets to the
-                // app. The method returns false when no WifiManager is available.
+                // app; one lock is kept and taken once, not once per call. The method returns false
+                // when no WifiManager is available.
                 var wifiManager = (WifiManager)activity.GetSystemService(Context.WifiService);
                 if (wifiManager != null)
                 {
-                    wifiManager.CreateMulticastLock("Log_Tag").Acquire();
+                    _multicastLock = _multicastLock ?? wifiManager.CreateMulticastLock("Log_Tag");
+                    if (!_multicastLock.IsHeld) _multicastLock.Acquire();
                     return true;
                 }
                 return false;

@@ -28,7 +28,7 @@ namespace PridaVan.AndroidController.BusinessLogic
         public char[] GetUserId()
         {
             var deviceId = CrossDeviceInfo.Current.Id;
-            var userId = _nativeLib.GetUserId(deviceId, _connectionTimeManager.NumberOfWatchedAds);
+            var userId = deviceId == null ? null : _nativeLib.GetUserId(deviceId, _connectionTimeManager.NumberOfWatchedAds);
 
             if (deviceId == null)
             {
@@ -36,11 +36,12 @@ namespace PridaVan.AndroidController.BusinessLogic
             }
 
             // When the native result is null, code 401 is logged and the device id's own
-            // characters are returned instead.
+            // characters are returned instead (null without a device id, which the native library
+            // is not given).
             if (userId == null)
             {
                 _logger.Error(_errorFormatter.FormatError(401));
-                return deviceId.ToCharArray();
+                return deviceId?.ToCharArray();
             }
 
             return userId;

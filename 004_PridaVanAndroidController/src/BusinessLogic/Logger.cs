@@ -26,7 +26,7 @@ namespace PridaVan.AndroidController.BusinessLogic
         /// </summary>
         public void Info(string msg, System.Exception ex)
         {
-            Log.Info(Tag, Java.Lang.Throwable.FromException(ex), msg);
+            Log.Info(Tag, msg, Java.Lang.Throwable.FromException(ex));
         }
 
         public void Error(string msg)
@@ -36,7 +36,7 @@ namespace PridaVan.AndroidController.BusinessLogic
 
         public void Error(string msg, System.Exception ex)
         {
-            Log.Error(Tag, Java.Lang.Throwable.FromException(ex), msg);
+            Log.Error(Tag, msg, Java.Lang.Throwable.FromException(ex));
         }
 
         public void Warning(string msg)
@@ -46,7 +46,7 @@ namespace PridaVan.AndroidController.BusinessLogic
 
         public void Warning(string msg, System.Exception ex)
         {
-            Log.Warn(Tag, Java.Lang.Throwable.FromException(ex), msg);
+            Log.Warn(Tag, msg, Java.Lang.Throwable.FromException(ex));
         }
     }
 }
