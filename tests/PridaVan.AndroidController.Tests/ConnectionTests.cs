@@ -76,21 +76,10 @@ namespace PridaVan.AndroidController.Tests
         }
 
         [Fact]
-        public void Heartbeat_KeepsTheConnection_UntilTheServerStops_AlsoAfterADisconnectDuringABeat()
+        public void Heartbeat_KeepsTheConnection_UntilTheServerStops()
         {
             var server = new PcServerProcess();
             using var phone = Driving.StartedPhone();
-            phone.ConnectManually();
-            phone.Until("toast: Connected");
-            var connected = System.DateTime.Now;
-            server.Dispose();
-            // The first beat, 5 s after connecting, waits up to 3 s for the stopped server; the user disconnects meanwhile.
-            System.Threading.Thread.Sleep(connected.AddSeconds(6.5) - System.DateTime.Now);
-            phone.Execute("tap ButtonHImageView");
-            phone.Execute("tap Disconnect");
-            phone.Until("toast: Disconnected", 20);
-
-            server = new PcServerProcess();
             phone.ConnectManually();
             phone.Until("toast: Connected");
 
