@@ -35,12 +35,9 @@ namespace Android.Util
         static int Write(string level, string tag, string msg) { lock (Lines) { Lines.Add($"{level}/{tag}: {msg}"); } return 0; }
         public static int Debug(string tag, string msg) => Write("D", tag, msg);
         public static int Info(string tag, string msg) => Write("I", tag, msg);
-        public static int Info(string tag, Java.Lang.Throwable tr, string msg) => Write("I", tag, msg + " " + tr.Message);
         public static int Info(string tag, string msg, Java.Lang.Throwable tr) => Write("I", tag, msg + " " + tr.Message);
         public static int Warn(string tag, string msg) => Write("W", tag, msg);
-        public static int Warn(string tag, Java.Lang.Throwable tr, string msg) => Write("W", tag, msg + " " + tr.Message);
         public static int Warn(string tag, string msg, Java.Lang.Throwable tr) => Write("W", tag, msg + " " + tr.Message);
-        public static int Error(string tag, Java.Lang.Throwable tr, string msg) => Write("E", tag, msg + " " + tr.Message);
         public static int Error(string tag, string msg, Java.Lang.Throwable tr) => Write("E", tag, msg + " " + tr.Message);
         public static int Error(string tag, string msg) => Write("E", tag, msg);
     }
