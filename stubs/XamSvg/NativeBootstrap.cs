@@ -1,4 +1,4 @@
-// Stand-in for the SVG library's native start (compiled into 005_XamSvg): these machines have no
+// Stand-in for the SVG library's native start (compiled into XamSvg): these machines have no
 // native part to load, so it keeps what the start hands it (the app's package name and the native
 // library's name).
 namespace SchemeHandlers
