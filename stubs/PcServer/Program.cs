@@ -1,6 +1,6 @@
 /*
  * Stand-in for the PC game server that the phone app connects to (a game's own server, not part of
- * this project), built from the project's 002 server classes. IpcBroadcaster announces the REST
+ * this project), built from the project's PridaVan.Ipc.Base server classes. IpcBroadcaster announces the REST
  * address on UDP, IpcRestServer answers server info, try-register, register, heartbeat and
  * disconnect requests from what they carry, and IpcSinkServer prints each controller message.
  * Arguments (all optional): --ip 127.0.0.1 --rest 5557 --sink 5556 --udp 48999 --game "Stand-in game"
