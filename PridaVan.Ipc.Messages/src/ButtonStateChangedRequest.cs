@@ -1,7 +1,7 @@
 /*
  * Carries one button press or release under message id 0, with the button as protobuf field 1 and
- * the pressed flag as field 2. O2 and O3 are the read-write members protobuf-net fills, while
- * ButtonType and IsPressed are read-only views of the same two fields.
+ * the pressed flag as field 2. ProtoButtonType and ProtoIsPressed are the read-write members
+ * protobuf-net fills, while ButtonType and IsPressed are read-only views of the same two fields.
  */
 using System.Reflection;
 using PridaVan.Ipc.Messages.Attributes;
@@ -18,7 +18,8 @@ namespace PridaVan.Ipc.Messages
         private bool _isPressed;
 
         /// <summary>
-        /// Gives protobuf-net an empty instance to fill through O2 and O3 when reading a message.
+        /// Gives protobuf-net an empty instance to fill through ProtoButtonType and ProtoIsPressed when
+        /// reading a message.
         /// </summary>
         public ButtonStateChangedRequest()
         {
@@ -33,7 +34,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(1)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public ButtonType O2
+        public ButtonType ProtoButtonType
         {
             get { return _buttonType; }
             set { _buttonType = value; }
@@ -41,7 +42,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(2)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public bool O3
+        public bool ProtoIsPressed
         {
             get { return _isPressed; }
             set { _isPressed = value; }

@@ -1,7 +1,7 @@
 /*
  * Reports a controller's disconnect under message id 1. The controller id lives in the inherited
- * InternalControllerId and goes out as protobuf field 1 through O1, while ControllerId reads and
- * writes the same byte.
+ * InternalControllerId and goes out as protobuf field 1 through ProtoControllerId, while
+ * ControllerId reads and writes the same byte.
  */
 using System.Reflection;
 using ProtoBuf;
@@ -25,7 +25,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(1)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public byte O1
+        public byte ProtoControllerId
         {
             get { return InternalControllerId; }
             set { InternalControllerId = value; }

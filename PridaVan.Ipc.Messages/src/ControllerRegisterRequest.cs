@@ -2,7 +2,8 @@
  * Registers a player's controller under message id 2, sending the player name, device id as a
  * string, client type, version code and device id as a char array as protobuf fields 1 to 5. The
  * constructor fills both device-id forms from the same array, but afterward the properties keep
- * them apart: only O2 touches the string, while O5 and DeviceId read and write the array.
+ * them apart: only ProtoDeviceId touches the string, while ProtoNewDeviceId and DeviceId read and
+ * write the array.
  */
 using ProtoBuf;
 using System.ComponentModel;
@@ -32,7 +33,8 @@ namespace PridaVan.Ipc.Messages
         {
             _playerName = name;
             // new string(id) copies the characters, so later edits to the caller's array change
-            // DeviceId but not O2; a null id gives an empty string here rather than an exception.
+            // DeviceId but not ProtoDeviceId; a null id gives an empty string here rather than an
+            // exception.
             _deviceId = new string(id);
             // Keeps the caller's array itself, not a copy.
             _newDeviceId = id;
@@ -42,7 +44,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(1)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public string O1
+        public string ProtoPlayerName
         {
             get { return _playerName; }
             set { _playerName = value; }
@@ -50,7 +52,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(2)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public string O2
+        public string ProtoDeviceId
         {
             get { return _deviceId; }
             set 
@@ -61,7 +63,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(3)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public ClientType O3
+        public ClientType ProtoClientType
         {
             get { return _clientType; }
             set { _clientType = value; }
@@ -74,7 +76,7 @@ namespace PridaVan.Ipc.Messages
         [ProtoMember(4)]
         [DefaultValue(0)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public int O4
+        public int ProtoClientVersionCode
         {
             get { return _clientVersionCode; }
             set { _clientVersionCode = value; }
@@ -82,7 +84,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(5)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public char[] O5
+        public char[] ProtoNewDeviceId
         {
             get { return _newDeviceId; }
             set { _newDeviceId = value; }

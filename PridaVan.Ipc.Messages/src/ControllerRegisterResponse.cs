@@ -2,8 +2,7 @@
  * Answers a registration: a success carries the assigned controller id and an empty error, and a
  * failure carries id 0 and the error text. The two-argument constructor is private, so code builds
  * a filled response through the two factories or the setters, and protobuf-net rebuilds one from
- * fields 1 to 3. Proto numbers run opposite to the O-suffixes, with O3 as field 1 and O1 as field
- * 3.
+ * fields 1 to 3: ProtoIsConnected, ProtoControllerId and ProtoErrorMessage.
  */
 using System.Reflection;
 using ProtoBuf;
@@ -43,7 +42,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(1)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public bool O3
+        public bool ProtoIsConnected
         {
             get { return _isConnected; }
             set { _isConnected = value; }
@@ -51,7 +50,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(2)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public byte O2
+        public byte ProtoControllerId
         {
             get { return _controllerId; }
             set { _controllerId = value; }
@@ -59,7 +58,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(3)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public string O1
+        public string ProtoErrorMessage
         {
             get { return _errorMessage; }
             set { _errorMessage = value; }

@@ -39,7 +39,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(1)] 
         [Obfuscation(Feature = "renaming", Exclude = true)] 
-        public bool O1
+        public bool ProtoCanBeConnected
         {
             get { return _canBeConnected; }
             set { _canBeConnected = value; }
@@ -47,7 +47,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(2)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public string O2
+        public string ProtoErrorMessage
         {
             get { return _errorMessage; }
             set { _errorMessage = value; }

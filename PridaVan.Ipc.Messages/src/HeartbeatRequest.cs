@@ -1,7 +1,7 @@
 /*
  * Sends a keep-alive for one controller under message id 3, carrying its id as protobuf field 1
- * through Q1. ControllerId and Q1 both read and write InternalControllerId from
- * ControllerRequestBase.
+ * through ProtoControllerId. ControllerId and ProtoControllerId both read and write
+ * InternalControllerId from ControllerRequestBase.
  */
 using System.Reflection;
 using ProtoBuf;
@@ -29,7 +29,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(1)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public byte Q1
+        public byte ProtoControllerId
         {
             get { return InternalControllerId; }
             set { InternalControllerId = value; }

@@ -1,6 +1,6 @@
 /*
- * Replies to a heartbeat with a single connection flag, sent as protobuf field 1 through Q2. It
- * carries no message id, so GetIdAttributeValue returns 0 for it.
+ * Replies to a heartbeat with a single connection flag, sent as protobuf field 1 through
+ * ProtoIsConnected. It carries no message id, so GetIdAttributeValue returns 0 for it.
  */
 using System.Reflection;
 using ProtoBuf;
@@ -23,7 +23,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(1)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public bool Q2
+        public bool ProtoIsConnected
         {
             get { return _isConnected; }
             set { _isConnected = value; }

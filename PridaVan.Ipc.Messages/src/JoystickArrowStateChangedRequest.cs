@@ -28,7 +28,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(1)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public ArrowType O2
+        public ArrowType ProtoArrowType
         {
             get { return _arrowType; }
             set { _arrowType = value; }

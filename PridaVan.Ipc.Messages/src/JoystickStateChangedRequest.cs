@@ -1,7 +1,7 @@
 /*
  * Reports a stick position under message id 5, with the IsRight flag as protobuf field 1, X as
- * field 2 and Y as field 3, reached through O3, O2 and O1 respectively. Positions are raw shorts
- * from -32768 to 32767, with no scaling or clamping in this class.
+ * field 2 and Y as field 3, reached through ProtoIsRight, ProtoX and ProtoY respectively. Positions
+ * are raw shorts from -32768 to 32767, with no scaling or clamping in this class.
  */
 using System.Reflection;
 using PridaVan.Ipc.Messages.Attributes;
@@ -35,7 +35,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(1)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public bool O3
+        public bool ProtoIsRight
         {
             get { return _isRight; }
             set { _isRight = value; }
@@ -43,7 +43,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(2)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public short O2
+        public short ProtoX
         {
             get { return _x; }
             set { _x = value; }
@@ -51,7 +51,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(3)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public short O1
+        public short ProtoY
         {
             get { return _y; }
             set { _y = value; }

@@ -1,7 +1,7 @@
 /*
- * Carries the address a server announces, as protobuf fields 1 and 2 read and written through O2
- * and O1. IpAddress and RestPort are read-only views of the same strings, and RestAddress joins
- * them.
+ * Carries the address a server announces, as protobuf fields 1 and 2 read and written through
+ * ProtoIpAddress and ProtoRestPort. IpAddress and RestPort are read-only views of the same strings,
+ * and RestAddress joins them.
  */
 using ProtoBuf;
 using System.Reflection;
@@ -28,7 +28,7 @@ namespace PridaVan.Ipc.Messages
         //keep when attribute ProtoContract
         [ProtoMember(1)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public string O2
+        public string ProtoIpAddress
         {
             get{ return _ipAddress; }
             set { _ipAddress = value; }
@@ -37,7 +37,7 @@ namespace PridaVan.Ipc.Messages
         //keep when attribute ProtoContract
         [ProtoMember(2)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public string O1
+        public string ProtoRestPort
         {
             get { return _restPort; }
             set { _restPort = value; }

@@ -1,8 +1,8 @@
 /*
  * Returns game details: a name, start time, address, sink port, icon bytes, three ints R, G and B,
- * and a version. For the first eight members, proto numbers run opposite to the O-suffixes, from
- * O8 as field 1 down to O1 as field 8, while the version, passed fifth to the constructor, is
- * field 9 through O9. Each O-member and its plainly named twin read and write the same field.
+ * and a version. The first eight members are fields 1 to 8 in that order, from ProtoGameName to
+ * ProtoB, while the version, passed fifth to the constructor, is field 9 through ProtoVersion. Each
+ * Proto member and its plainly named twin read and write the same field.
  */
 using System.Reflection;
 using ProtoBuf;
@@ -54,7 +54,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(1)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public string O8
+        public string ProtoGameName
         {
             get { return _gameName; }
             set { _gameName = value; }
@@ -62,7 +62,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(2)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public string O7
+        public string ProtoStartTime
         {
             get { return _startTime; }
             set { _startTime = value; }
@@ -70,7 +70,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(3)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public string O6
+        public string ProtoIpAddress
         {
             get { return _ipAddress; }
             set { _ipAddress = value; }
@@ -78,7 +78,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(4)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public string O5
+        public string ProtoSinkPort
         {
             get { return _sinkPort; }
             set { _sinkPort = value; }
@@ -86,7 +86,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(5)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public byte[] O4
+        public byte[] ProtoIcon
         {
             get { return _icon; }
             set { _icon = value; }
@@ -94,7 +94,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(6)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public int O3
+        public int ProtoR
         {
             get { return _r; }
             set { _r = value; }
@@ -102,7 +102,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(7)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public int O2
+        public int ProtoG
         {
             get { return _g; }
             set { _g = value; }
@@ -110,7 +110,7 @@ namespace PridaVan.Ipc.Messages
 
         [ProtoMember(8)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public int O1
+        public int ProtoB
         {
             get { return _b; }
             set { _b = value; }
@@ -122,7 +122,7 @@ namespace PridaVan.Ipc.Messages
         /// </summary>
         [ProtoMember(9)]
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        public string O9
+        public string ProtoVersion
         {
             get { return _version; }
             set { _version = value; }
