@@ -2,22 +2,22 @@ using Android.Graphics;
 
 namespace SchemeHandlers
 {
-	internal class BitmapElement : aa
+	internal class BitmapElement : Renderer
 	{
 		public BitmapElement(int pWidth, int pHeight)
 		{
-			an = pWidth;
-			ao = pHeight;
+			bitmapWidth = pWidth;
+			bitmapHeight = pHeight;
 		}
 
 		public Bitmap GetRenderedBitmap()
 		{
-			// Returns null unless parsing succeeded, whatever ap holds.
+			// Returns null unless parsing succeeded, whatever bitmap holds.
 			if (!base.ParseSucceeded) {
 				return null;
 			}
 
-			return ap;
+			return bitmap;
 		}
 
 		public override void Finish()

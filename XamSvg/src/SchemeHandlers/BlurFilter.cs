@@ -5,7 +5,7 @@ namespace SchemeHandlers
 {
 	internal interface IPaintEffect
 	{
-		void ApplyTo(Paint p0);
+		void ApplyTo(Paint paint);
 	}
 }
 
@@ -21,7 +21,7 @@ namespace SchemeHandlers
 			// Beware !!!
 			// https://en.wikipedia.org/wiki/Gaussian_blur
 			// The standard-deviation value, which corresponds to the parameter r of the Gaussian function and represents the blur amount.
-			float blurStrength = this.A * 2;
+			float blurStrength = this.StdDeviation * 2;
 
 			// One mask filter is built per effect and shared by every paint it is applied to.
 			mBlurMaskFilter = new BlurMaskFilter(blurStrength, BlurMaskFilter.Blur.Normal);

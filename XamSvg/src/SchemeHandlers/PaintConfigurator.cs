@@ -7,7 +7,7 @@ using XamSvg.Shared.Cross;
 
 namespace SchemeHandlers
 {
-	internal class PaintConfigurator : l
+	internal class PaintConfigurator : PaintConfiguratorBase
 	{
 		/// <summary>
 		/// Indexed by the LineCap value, so the order must match that enum: 0 is round, 1 is
@@ -21,14 +21,14 @@ namespace SchemeHandlers
 
 		public PaintConfigurator(ISvgColorMapper pMapper) : base(pMapper)
 		{
-			gu = new Paint();
-			// gz is the current opacity. Starting at 1 leaves the colour alpha unchanged.
-			gz = 1;
+			paint = new Paint();
+			// Starting the opacity at 1 leaves the colour alpha unchanged.
+			opacity = 1;
 		}
 
 		public Paint GetPaint()
 		{
-			return gu;
+			return paint;
 		}
 
 		protected override void SetStyleMode(bool fillPaint)
@@ -37,64 +37,64 @@ namespace SchemeHandlers
 
 			// Reset clears every earlier setting, including shader, stroke width, alpha and mask
 			// filter. Options must therefore be applied after this call.
-			gu.Reset();
-			gu.AntiAlias = true;
-			gu.SetStyle(curStaticStyle);
+			paint.Reset();
+			paint.AntiAlias = true;
+			paint.SetStyle(curStaticStyle);
 
 			// Reset gradient
 			if (fillPaint) {
-				gv = null;
+				fillGradient = null;
 			}
 			else {
-				gw = null;
+				strokeGradient = null;
 			}
 		}
 
 		public void ApplyFillShader(RectangleF pBounds)
 		{
-			if (gv == null) {
+			if (fillGradient == null) {
 				return;
 			}
 
-			gu.SetShader(gv.A(pBounds));
+			paint.SetShader(fillGradient.CreateShader(pBounds));
 		}
 
 		public void ApplyStrokeShader(RectangleF pBounds)
 		{
-			if (gw == null) {
+			if (strokeGradient == null) {
 				return;
 			}
 
-			gu.SetShader(gw.A(pBounds));
+			paint.SetShader(strokeGradient.CreateShader(pBounds));
 		}
 
 		protected override void ApplyStrokeOptions(float? pWidth, LineCap? pLineCap, LineJoin? pLineJoin)
 		{
 			if (pWidth.HasValue)
-				gu.StrokeWidth = pWidth.Value;
+				paint.StrokeWidth = pWidth.Value;
 
 			if (pLineCap.HasValue)
-				gu.StrokeCap = mCapMap[(int)pLineCap.Value];
+				paint.StrokeCap = mCapMap[(int)pLineCap.Value];
 
 			if (pLineJoin.HasValue)
-				gu.StrokeJoin = mJoinMap[(int)pLineJoin.Value];
+				paint.StrokeJoin = mJoinMap[(int)pLineJoin.Value];
 		}
 
 		protected override void ApplyColor(CxColor pColor, bool pFillPaint)
 		{
 			Color color = new Android.Graphics.Color((int)pColor);
-			gu.Color = color;
+			paint.Color = color;
 			// The colour alpha is scaled by the last opacity. For example, alpha 200 at opacity
 			// 0.5 gives 100.
-			gu.Alpha = (int)(color.A * gz);
+			paint.Alpha = (int)(color.A * opacity);
 		}
 
 		protected override void ApplyOpacity(float pOpacity)
 		{
-			gz = pOpacity;
+			opacity = pOpacity;
 			// This sets alpha from opacity alone, so 0.5 gives 127. A later ApplyColor rescales
 			// the alpha by the colour's own alpha.
-			gu.Alpha = (int)(pOpacity * 255);
+			paint.Alpha = (int)(pOpacity * 255);
 		}
 
 		public BlurEffect CreateBlur(System.Collections.Generic.Dictionary<string, string> pBlurAttributes )

@@ -6,7 +6,7 @@ using APath = Android.Graphics.Path;
 
 namespace SchemeHandlers
 {
-	internal class PathBuilder : M
+	internal class PathBuilder : PathBuilderBase
 	{
 		private readonly APath mPath = new APath();
 		private readonly RectF mBounds = new RectF();
@@ -15,15 +15,15 @@ namespace SchemeHandlers
 
 		protected override void SetFillType(string pFillRule)
 		{
-			// Only a rule equal to table entry 39 selects even-odd filling and sets A. Any other
+			// Only a rule equal to table entry 39 selects even-odd filling and sets evenOdd. Any other
 			// value, including null, gives winding.
 			if (pFillRule == StringTable.GetString39()) {
-				base.A = true;
+				base.evenOdd = true;
 				mPath.SetFillType(APath.FillType.EvenOdd);
 				return;
 			}
 
-			base.A = false;
+			base.evenOdd = false;
 			mPath.SetFillType(APath.FillType.Winding);
 		}
 
@@ -73,8 +73,8 @@ namespace SchemeHandlers
 			// example, a 200 degree sweep gives 3 segments of about 66.7 degrees. A zero sweep
 			// gives no segments and an empty array.
 			int segmentCount = (int)Math.Ceiling(Math.Abs(pSweepAngle) / 90d);
-			double start = M.a(pStartAngle);
-			double sweep = M.a(pSweepAngle);
+			double start = PathBuilderBase.ToRadians(pStartAngle);
+			double sweep = PathBuilderBase.ToRadians(pSweepAngle);
 			float segmentSweep = (float)(sweep / segmentCount);
 			// Math.Sin and Math.Cos take radians. The expression equals 4/3 × tan(θ/4) for a
 			// segment of angle θ; for 90 degrees this gives about 0.5523.
@@ -149,7 +149,7 @@ namespace SchemeHandlers
 				return null;
 			}
 
-			var matrix = TransformParser<PlatformMatrix>.A(pValue);
+			var matrix = TransformParser<PlatformMatrix>.Parse(pValue);
 			return matrix.NativeMatrix;
 		}
 	}

@@ -3,7 +3,7 @@ using System.Xml;
 
 namespace SchemeHandlers
 {
-	internal class PictureElement : aa
+	internal class PictureElement : Renderer
 	{
 		public PictureElement() { }
 
@@ -11,7 +11,7 @@ namespace SchemeHandlers
 		{
 			// A new Picture is created for each parse before the base reads the document, so
 			// earlier recordings are never reused.
-			aq = new Android.Graphics.Picture();
+			picture = new Android.Graphics.Picture();
 			base.Parse(xmlReader, cancel);
 		}
 
@@ -20,7 +20,7 @@ namespace SchemeHandlers
 		public override void Finish()
 		{
 			// Recording must end before the picture can be drawn.
-			aq.EndRecording();
+			picture.EndRecording();
 		}
 
 		#endregion

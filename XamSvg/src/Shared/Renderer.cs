@@ -19,20 +19,20 @@ namespace SchemeHandlers
 {
     /// <summary>
     /// Reads an SVG document (parsing is left to the Svg package) and draws its shapes, in document
-    /// order, into the Picture (aq) or Bitmap (an by ao, kept in ap) that the subclass chose. Fill
+    /// order, into the Picture or the bitmapWidth by bitmapHeight Bitmap that the subclass chose. Fill
     /// and stroke colours (gradient stops too) pass through the colour mapper; linear and radial
     /// gradients are shaders fitted to each shape's bounds; text is not drawn.
     /// </summary>
-    internal abstract class aa
+    internal abstract class Renderer
     {
-        protected int an, ao;
-        protected Bitmap ap;
-        protected Picture aq;
+        protected int bitmapWidth, bitmapHeight;
+        protected Bitmap bitmap;
+        protected Picture picture;
 
         public bool ParseSucceeded { get; private set; }
         public ISvgColorMapper ColorMapper { get; set; }
         public IMatrix ViewportTransform { get; set; }
-        public Picture Picture => aq;
+        public Picture Picture => picture;
         /// <summary>The viewBox, or else the width and height; empty when the document gives neither.</summary>
         public RectangleF DefinedBounds { get; private set; }
         /// <summary>The union of the drawn shapes' bounds.</summary>
@@ -61,15 +61,15 @@ namespace SchemeHandlers
                 RenderTransform.Concat(ViewportTransform);
 
             Canvas canvas;
-            if (aq != null)
+            if (picture != null)
             {
-                canvas = aq.BeginRecording((int)Math.Ceiling(bounds.Width), (int)Math.Ceiling(bounds.Height));
+                canvas = picture.BeginRecording((int)Math.Ceiling(bounds.Width), (int)Math.Ceiling(bounds.Height));
             }
             else
             {
-                ap = Bitmap.CreateBitmap(an, ao, Bitmap.Config.Argb8888);
-                canvas = new Canvas(ap);
-                canvas.Scale(an / bounds.Width, ao / bounds.Height);
+                bitmap = Bitmap.CreateBitmap(bitmapWidth, bitmapHeight, Bitmap.Config.Argb8888);
+                canvas = new Canvas(bitmap);
+                canvas.Scale(bitmapWidth / bounds.Width, bitmapHeight / bounds.Height);
             }
             canvas.Concat(((PlatformMatrix)RenderTransform).NativeMatrix);
             foreach (var shape in shapes)
@@ -175,17 +175,16 @@ namespace SchemeHandlers
 
     /// <summary>
     /// Turns an element's fill or stroke into paint settings: the colour (through the colour
-    /// mapper) or gradient, the opacity and the stroke's width, cap and join. gu is the paint, gv
-    /// and gw the fill and stroke gradients, gz the opacity.
+    /// mapper) or gradient, the opacity and the stroke's width, cap and join.
     /// </summary>
-    internal abstract class l
+    internal abstract class PaintConfiguratorBase
     {
         readonly ISvgColorMapper _mapper;
-        protected Paint gu;
-        protected GradientShader gv, gw;
-        protected float gz;
+        protected Paint paint;
+        protected GradientShader fillGradient, strokeGradient;
+        protected float opacity;
 
-        protected l(ISvgColorMapper pMapper) { _mapper = pMapper; }
+        protected PaintConfiguratorBase(ISvgColorMapper pMapper) { _mapper = pMapper; }
 
         /// <summary>False when the element has no colour or gradient to paint for this part ("none", another paint server or no stroke).</summary>
         public bool Configure(SvgElement element, bool fillPaint)
@@ -202,9 +201,9 @@ namespace SchemeHandlers
                 ApplyColor(_mapper?.Map(color) ?? color, fillPaint);
             }
             else if (fillPaint)
-                gv = new GradientShader(gradient, _mapper);
+                fillGradient = new GradientShader(gradient, _mapper);
             else
-                gw = new GradientShader(gradient, _mapper);
+                strokeGradient = new GradientShader(gradient, _mapper);
             if (!fillPaint)
             {
                 ApplyStrokeOptions(element.StrokeWidth.Value,
@@ -222,54 +221,54 @@ namespace SchemeHandlers
 
     /// <summary>
     /// A linearGradient or radialGradient that makes its shader for the bounds of the shape that it
-    /// fills. a is the gradient; b its stops' colours (mapped, alpha times stop-opacity) and c their
-    /// offsets, from the gradient or else from the one it links to (href). Points are fractions of
+    /// fills. Its stops' colours (mapped, alpha times stop-opacity) and their offsets come from the
+    /// gradient or else from the one it links to (href). Points are fractions of
     /// the bounds (objectBoundingBox) or user units (userSpaceOnUse); percentages are of the bounds.
     /// </summary>
     internal class GradientShader
     {
-        readonly SvgGradientServer a;
-        readonly int[] b;
-        readonly float[] c;
+        readonly SvgGradientServer _gradient;
+        readonly int[] _colors;
+        readonly float[] _offsets;
 
         public GradientShader(SvgGradientServer gradient, ISvgColorMapper mapper)
         {
-            a = gradient;
+            _gradient = gradient;
             var stops = gradient.Stops.Count > 0 ? gradient.Stops
                 : SvgDeferredPaintServer.TryGet<SvgGradientServer>(gradient.InheritGradient, gradient)?.Stops ?? gradient.Stops;
-            b = stops.Select(stop =>
+            _colors = stops.Select(stop =>
             {
                 var color = new CxColor((uint)stop.GetColor(gradient).ToArgb());
                 var mapped = (uint)(mapper?.Map(color) ?? color);
                 return (int)(mapped & 0xFFFFFF | (uint)((mapped >> 24) * stop.StopOpacity) << 24);
             }).ToArray();
-            c = stops.Select(stop => stop.Offset.Value / 100).ToArray();
+            _offsets = stops.Select(stop => stop.Offset.Value / 100).ToArray();
         }
 
-        public Shader A(RectangleF bounds)
+        public Shader CreateShader(RectangleF bounds)
         {
             float P(SvgUnit unit, float origin, float size) => unit.Type == SvgUnitType.Percentage ? origin + size * unit.Value / 100
-                : a.GradientUnits == SvgCoordinateUnits.ObjectBoundingBox ? origin + size * unit.Value : unit.Value;
-            if (a is SvgRadialGradientServer radial)
+                : _gradient.GradientUnits == SvgCoordinateUnits.ObjectBoundingBox ? origin + size * unit.Value : unit.Value;
+            if (_gradient is SvgRadialGradientServer radial)
                 return new RadialGradient(P(radial.CenterX, bounds.X, bounds.Width), P(radial.CenterY, bounds.Y, bounds.Height),
-                    P(radial.Radius, 0, (bounds.Width + bounds.Height) / 2), b, c, Shader.TileMode.Clamp);
-            var linear = (SvgLinearGradientServer)a;
+                    P(radial.Radius, 0, (bounds.Width + bounds.Height) / 2), _colors, _offsets, Shader.TileMode.Clamp);
+            var linear = (SvgLinearGradientServer)_gradient;
             return new LinearGradient(P(linear.X1, bounds.X, bounds.Width), P(linear.Y1, bounds.Y, bounds.Height),
-                P(linear.X2, bounds.X, bounds.Width), P(linear.Y2, bounds.Y, bounds.Height), b, c, Shader.TileMode.Clamp);
+                P(linear.X2, bounds.X, bounds.Width), P(linear.Y2, bounds.Y, bounds.Height), _colors, _offsets, Shader.TileMode.Clamp);
         }
     }
 
     /// <summary>
     /// Turns path data and basic shapes into moves, curves, arcs and closes; a straight line is a
-    /// cubic curve with its control points on the line. A is true for the even-odd fill rule.
+    /// cubic curve with its control points on the line. evenOdd is true for the even-odd fill rule.
     /// </summary>
-    internal abstract class M
+    internal abstract class PathBuilderBase
     {
-        protected bool A;
+        protected bool evenOdd;
         double _x, _y, _startX, _startY;
 
         /// <summary>Degrees to radians.</summary>
-        public static double a(double degrees) => degrees * Math.PI / 180d;
+        public static double ToRadians(double degrees) => degrees * Math.PI / 180d;
 
         protected abstract void SetFillType(string pFillRule);
         protected abstract void MoveTo(double pX, double pY);
@@ -355,7 +354,7 @@ namespace SchemeHandlers
                 Line(endX, endY);
                 return;
             }
-            double cos = Math.Cos(a(rotation)), sin = Math.Sin(a(rotation));
+            double cos = Math.Cos(ToRadians(rotation)), sin = Math.Sin(ToRadians(rotation));
             double dx = (_x - endX) / 2, dy = (_y - endY) / 2;
             double x1 = cos * dx + sin * dy, y1 = -sin * dx + cos * dy;
             double lambda = x1 * x1 / (radiusX * radiusX) + y1 * y1 / (radiusY * radiusY);
@@ -383,7 +382,7 @@ namespace SchemeHandlers
     /// <summary>Reads an SVG transform list (parsed by the Svg package) into a new T.</summary>
     internal static class TransformParser<T> where T : IMatrix, new()
     {
-        public static T A(string transform)
+        public static T Parse(string transform)
         {
             var matrix = new T();
             var transforms = (SvgTransformCollection)new SvgTransformConverter().ConvertFrom(null, CultureInfo.InvariantCulture, transform);
@@ -401,13 +400,13 @@ namespace SchemeHandlers
                         matrix.RotateAbout(rotate.Angle, rotate.CenterX, rotate.CenterY);
                         break;
                     case SvgSkew skew:
-                        matrix.Skew((float)Math.Tan(M.a(skew.AngleX)), (float)Math.Tan(M.a(skew.AngleY)));
+                        matrix.Skew((float)Math.Tan(PathBuilderBase.ToRadians(skew.AngleX)), (float)Math.Tan(PathBuilderBase.ToRadians(skew.AngleY)));
                         break;
                     case SvgMatrix values:
-                        var step6 = new T();
+                        var explicitMatrix = new T();
                         var p = values.Points;
-                        step6.SetValues(p[0], p[2], p[4], p[1], p[3], p[5]);
-                        matrix.Concat(step6);
+                        explicitMatrix.SetValues(p[0], p[2], p[4], p[1], p[3], p[5]);
+                        matrix.Concat(explicitMatrix);
                         break;
                 }
             }
@@ -418,15 +417,15 @@ namespace SchemeHandlers
 
 namespace a
 {
-    /// <summary>feGaussianBlur's attributes: A is its standard deviation (stdDeviation, 0 when absent).</summary>
+    /// <summary>feGaussianBlur's attributes: its standard deviation (stdDeviation, 0 when absent).</summary>
     internal abstract class BlurBase
     {
         protected BlurBase(Dictionary<string, string> pBlurAttributes)
         {
             if (pBlurAttributes.TryGetValue("stdDeviation", out var deviation))
-                A = float.Parse(deviation.Split(' ', ',')[0], CultureInfo.InvariantCulture);
+                StdDeviation = float.Parse(deviation.Split(' ', ',')[0], CultureInfo.InvariantCulture);
         }
 
-        public float A { get; }
+        public float StdDeviation { get; }
     }
 }
