@@ -3,7 +3,7 @@ using System.IO;
 using System.Threading;
 using System.Xml;
 using Microsoft.Extensions.Logging;
-using SchemeHandlers;
+using XamSvg.Internals;
 using XamSvg.Shared;
 using XamSvg.Shared.Cross;
 using XamSvg.Shared.Utils;

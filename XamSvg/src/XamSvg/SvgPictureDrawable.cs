@@ -12,7 +12,7 @@ namespace XamSvg
     using Android.OS;
     using Android.Util;
     using Microsoft.Extensions.Logging;
-    using SchemeHandlers;
+    using XamSvg.Internals;
     using TextResources;
     using XamSvg.Shared;
     using XamSvg.Shared.Cross;

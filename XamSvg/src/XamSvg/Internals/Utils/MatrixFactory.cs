@@ -1,5 +1,4 @@
 using XamSvg.Shared.Utils;
-using SchemeHandlers;
 
 namespace XamSvg.Internals.Utils
 {

@@ -1,7 +1,7 @@
 using System.Threading;
 using System.Xml;
 
-namespace SchemeHandlers
+namespace XamSvg.Internals
 {
 	internal class PictureElement : Renderer
 	{

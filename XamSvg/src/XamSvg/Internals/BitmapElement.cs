@@ -1,6 +1,6 @@
 using Android.Graphics;
 
-namespace SchemeHandlers
+namespace XamSvg.Internals
 {
 	internal class BitmapElement : Renderer
 	{

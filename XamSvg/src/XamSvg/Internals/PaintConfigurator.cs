@@ -5,7 +5,7 @@ using Color = global::Android.Graphics.Color;
 using XamSvg;
 using XamSvg.Shared.Cross;
 
-namespace SchemeHandlers
+namespace XamSvg.Internals
 {
 	internal class PaintConfigurator : PaintConfiguratorBase
 	{

@@ -3,7 +3,7 @@ using System.Drawing;
 using XamSvg.Shared.Utils;
 using AMatrix = Android.Graphics.Matrix;
 
-namespace SchemeHandlers
+namespace XamSvg.Internals
 {
 	internal sealed class PlatformMatrix : IMatrix, IDisposable
 	{

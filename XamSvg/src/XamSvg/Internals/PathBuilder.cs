@@ -4,7 +4,7 @@ using TextResources;
 
 using APath = Android.Graphics.Path;
 
-namespace SchemeHandlers
+namespace XamSvg.Internals
 {
 	internal class PathBuilder : PathBuilderBase
 	{
@@ -113,7 +113,7 @@ namespace SchemeHandlers
 	}
 }
 
-namespace SchemeHandlers
+namespace XamSvg.Internals
 {
 	internal class PolylineFactory
 	{
@@ -138,7 +138,7 @@ namespace SchemeHandlers
 }
 
 
-namespace SchemeHandlers
+namespace XamSvg.Internals
 {
 	internal class MatrixStringParser
 	{

@@ -15,7 +15,7 @@ using XamSvg.Shared.Cross;
 using XamSvg.Shared.Utils;
 using APath = Android.Graphics.Path;
 
-namespace SchemeHandlers
+namespace XamSvg.Internals
 {
     /// <summary>
     /// Reads an SVG document (parsing is left to the Svg package) and draws its shapes, in document
@@ -415,7 +415,7 @@ namespace SchemeHandlers
     }
 }
 
-namespace a
+namespace XamSvg.Internals
 {
     /// <summary>feGaussianBlur's attributes: its standard deviation (stdDeviation, 0 when absent).</summary>
     internal abstract class BlurBase

@@ -1,4 +1,4 @@
-namespace SchemeHandlers {
+namespace XamSvg.Internals {
     using System.Diagnostics;
     using Microsoft.Extensions.Logging;
     using System;

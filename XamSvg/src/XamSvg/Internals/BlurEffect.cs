@@ -1,7 +1,6 @@
 using Android.Graphics;
-using a;
 
-namespace SchemeHandlers
+namespace XamSvg.Internals
 {
 	internal interface IPaintEffect
 	{
@@ -9,7 +8,7 @@ namespace SchemeHandlers
 	}
 }
 
-namespace SchemeHandlers
+namespace XamSvg.Internals
 {
 	// http://www.w3.org/TR/SVG/filters.html#feGaussianBlur
 	internal class BlurEffect : BlurBase, IPaintEffect
