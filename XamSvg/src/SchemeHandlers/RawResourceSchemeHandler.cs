@@ -22,21 +22,21 @@ namespace SchemeHandlers
 
         public string GetPath(string schemeString)
         {
-            // The prefix test ignores case; the path is whatever follows the first 7 characters,
+            // The prefix test ignores case; the path is whatever follows the prefix,
             // and a bare prefix yields an empty path.
             if (schemeString.StartsWith(XamSvg.Scheme.ANDROID_ASSET, true, System.Globalization.CultureInfo.InvariantCulture))
             {
-                if (schemeString.Length > 7)
-                    return schemeString.Substring(7);
+                if (schemeString.Length > XamSvg.Scheme.ANDROID_ASSET.Length)
+                    return schemeString.Substring(XamSvg.Scheme.ANDROID_ASSET.Length);
                 return string.Empty;
 
             }
-            // Same as above with a 9-character prefix; null tells the caller this handler does not
+            // Same as above for Scheme.Resources; null tells the caller this handler does not
             // recognise the string.
             if (schemeString.StartsWith(XamSvg.Scheme.Resources, true, System.Globalization.CultureInfo.InvariantCulture))
             {
-                if (schemeString.Length > 9)
-                    return schemeString.Substring(9);
+                if (schemeString.Length > XamSvg.Scheme.Resources.Length)
+                    return schemeString.Substring(XamSvg.Scheme.Resources.Length);
                 return string.Empty;
             }
             return null;

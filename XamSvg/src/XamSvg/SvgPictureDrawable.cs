@@ -269,7 +269,7 @@ namespace XamSvg
             // On hardware-accelerated canvases below API 28, the picture is first rendered into an
             // offscreen bitmap and then drawn. Only this path uses _paint, so alpha and colour
             // filter apply here.
-            if (canvas.IsHardwareAccelerated && (int)Build.VERSION.SdkInt < 28)
+            if (canvas.IsHardwareAccelerated && Build.VERSION.SdkInt < BuildVersionCodes.P)
             {
                 TraceLogger?.LogTrace(string.Format(StringTable.GetString4(), SvgId, _instance));
 
