@@ -1,15 +1,14 @@
 using Android.Graphics;
-using a;
 
-namespace SchemeHandlers
+namespace XamSvg.Internals
 {
 	internal interface IPaintEffect
 	{
-		void ApplyTo(Paint p0);
+		void ApplyTo(Paint paint);
 	}
 }
 
-namespace SchemeHandlers
+namespace XamSvg.Internals
 {
 	// http://www.w3.org/TR/SVG/filters.html#feGaussianBlur
 	internal class BlurEffect : BlurBase, IPaintEffect
@@ -21,7 +20,7 @@ namespace SchemeHandlers
 			// Beware !!!
 			// https://en.wikipedia.org/wiki/Gaussian_blur
 			// The standard-deviation value, which corresponds to the parameter r of the Gaussian function and represents the blur amount.
-			float blurStrength = this.A * 2;
+			float blurStrength = this.StdDeviation * 2;
 
 			// One mask filter is built per effect and shared by every paint it is applied to.
 			mBlurMaskFilter = new BlurMaskFilter(blurStrength, BlurMaskFilter.Blur.Normal);
