@@ -1,8 +1,6 @@
 /*
  * The app's resource ids, in the form the Android build generates them (aapt, 0x7fTTNNNN: TT the
- * resource type, NNNN the entry in name order). It holds the ids that the app's code uses; the
- * three toast strings that ExternalServicesHelper names by number keep those numbers
- * (0x7f0d0025-0x7f0d0027).
+ * resource type, NNNN the entry in name order). It holds the ids that the app's code uses.
  */
 namespace PridaVan.AndroidController
 {

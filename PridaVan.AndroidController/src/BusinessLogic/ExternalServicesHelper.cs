@@ -40,7 +40,7 @@ namespace PridaVan.AndroidController.BusinessLogic
 			catch (Exception ex)
 			{
 				_logger.Error("Something went wrong in OpenProInGooglePlay", ex);
-				_toastHelper.ShowToast(2131558437);
+				_toastHelper.ShowToast(Resource.String.msg_play_store_error);
 			}
 		}
 
@@ -63,7 +63,7 @@ namespace PridaVan.AndroidController.BusinessLogic
 			catch (Exception ex)
 			{
 				_logger.Error("Something went wrong in OpenEmailSender", ex);
-				_toastHelper.ShowToast(2131558438);
+				_toastHelper.ShowToast(Resource.String.msg_send_email_error);
 			}
 		}
 
@@ -82,7 +82,7 @@ namespace PridaVan.AndroidController.BusinessLogic
 			catch (Exception ex)
 			{
 				_logger.Error("Something went wrong in OpenYoutube", ex);
-				_toastHelper.ShowToast(2131558439);
+				_toastHelper.ShowToast(Resource.String.msg_youtube_error);
 			}
 		}
 	}

@@ -18,10 +18,7 @@ namespace PridaVan.AndroidController.CustomControls
         private Paint paint;
 
 #pragma warning disable CS0672 // Member overrides obsolete member
-        /// <summary>
-        /// -3 is Android's PixelFormat.TRANSLUCENT value.
-        /// </summary>
-        public override int Opacity => -3;
+        public override int Opacity => (int)Format.Translucent;
 #pragma warning restore CS0672 // Member overrides obsolete member
 
         public TileDrawable(Android.Graphics.Drawables.Drawable drawable, Shader.TileMode tileMode)
