@@ -141,7 +141,7 @@ namespace PridaVan.AndroidController
         {
             // Hides the status and navigation bars, while the Layout flags lay content out as if
             // the bars were already hidden, so it does not shift when they appear or disappear.
-            const SystemUiFlags SystemUiFlags = SystemUiFlags.Immersive
+            const SystemUiFlags uiOptions = SystemUiFlags.Immersive
                 | SystemUiFlags.ImmersiveSticky
                 | SystemUiFlags.Fullscreen
                 | SystemUiFlags.HideNavigation
@@ -149,7 +149,7 @@ namespace PridaVan.AndroidController
                 | SystemUiFlags.LayoutStable
                 | SystemUiFlags.LayoutHideNavigation
                 | SystemUiFlags.LayoutFullscreen;
-            this.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags;
+            this.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)uiOptions;
         }
         void ShowSystemUI()
         {

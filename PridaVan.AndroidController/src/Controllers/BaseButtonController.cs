@@ -67,7 +67,7 @@ namespace PridaVan.AndroidController.Controllers
             }
         }
 
-        protected void OnJoystickArrayEvent(ArrowEventArgs args)
+        protected void OnJoystickArrowEvent(ArrowEventArgs args)
         {
             if (_mainDialogsFragmentSwitcher.AnyDialogIsShown) return;
 

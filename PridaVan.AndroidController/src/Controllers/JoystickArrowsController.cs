@@ -30,7 +30,7 @@ namespace PridaVan.AndroidController.Controllers
             if (_joystickArrowsControl == null) return false;
 
             // Only the event args are forwarded; the sender is dropped.
-            _joystickArrowsControl.JoystickArrowEvent += (sender, e) => OnJoystickArrayEvent(e);
+            _joystickArrowsControl.JoystickArrowEvent += (sender, e) => OnJoystickArrowEvent(e);
 
             return true;
         }

@@ -103,59 +103,59 @@ namespace PridaVan.AndroidController.CustomControls
             _connectDisconnectItem = CreateConnectDisconnectItem(1);
             _radialMenu.Items.Add(_connectDisconnectItem);
 
-            var helpSubMenu = CreateMenuItem(2, Resource.String.menu_contact_me, Resource.String.menu_contact_me_icon, Color.Transparent, () =>
+            var contactMeItem = CreateMenuItem(2, Resource.String.menu_contact_me, Resource.String.menu_contact_me_icon, Color.Transparent, () =>
             {
                 SendButtonEvent(MenuButtonType.ContactMeButton, true);
             });
-            _radialMenu.Items.Add(helpSubMenu);
+            _radialMenu.Items.Add(contactMeItem);
 
-            var powerOffSubMenu = CreateMenuItem(4, Resource.String.menu_power_off, Resource.String.menu_power_off_icon, Color.Transparent, () =>
+            var powerOffItem = CreateMenuItem(4, Resource.String.menu_power_off, Resource.String.menu_power_off_icon, Color.Transparent, () =>
             {
                 SendButtonEvent(MenuButtonType.PowerOff, true);
             });
-            _radialMenu.Items.Add(powerOffSubMenu);
+            _radialMenu.Items.Add(powerOffItem);
 
             // The help parent gets no tap handler; its Items list holds the tutorial, about, pro
             // and videos entries at segments 0 to 3.
-            var highlightItem = CreateMenuItem(0, Resource.String.menu_help, Resource.String.menu_help_icon, Color.Transparent, null);
-            _radialMenu.Items.Add(highlightItem);
+            var helpItem = CreateMenuItem(0, Resource.String.menu_help, Resource.String.menu_help_icon, Color.Transparent, null);
+            _radialMenu.Items.Add(helpItem);
 
-            var videoItem = CreateMenuItem(0, Resource.String.menu_tutorial, Resource.String.menu_tutorial_icon, Color.Transparent, () =>
+            var tutorialItem = CreateMenuItem(0, Resource.String.menu_tutorial, Resource.String.menu_tutorial_icon, Color.Transparent, () =>
             {
                 SendButtonEvent(MenuButtonType.HelpButton, true);
             });
-            highlightItem.Items.Add(videoItem);
+            helpItem.Items.Add(tutorialItem);
 
             var aboutItem = CreateMenuItem(1, Resource.String.menu_about, Resource.String.menu_about_icon, Color.Transparent, () =>
             {
                 SendButtonEvent(MenuButtonType.AboutButton, true);
             });
-            highlightItem.Items.Add(aboutItem);
+            helpItem.Items.Add(aboutItem);
 
-            var ProItem = CreateMenuItem(2, Resource.String.menu_pro, Resource.String.menu_pro_icon, Color.Transparent, () =>
+            var proItem = CreateMenuItem(2, Resource.String.menu_pro, Resource.String.menu_pro_icon, Color.Transparent, () =>
             {
                 SendButtonEvent(MenuButtonType.ProButton, true);
             });
-            highlightItem.Items.Add(ProItem);
+            helpItem.Items.Add(proItem);
 
-            var optionsItem = CreateMenuItem(3, Resource.String.menu_videos, Resource.String.menu_videos_icon, Color.Transparent, () =>
+            var videosItem = CreateMenuItem(3, Resource.String.menu_videos, Resource.String.menu_videos_icon, Color.Transparent, () =>
             {
                 SendButtonEvent(MenuButtonType.VideosButton, true);
             });
-            highlightItem.Items.Add(optionsItem);
+            helpItem.Items.Add(videosItem);
 
-            var settingsItem = CreateMenuItem(5, Resource.String.menu_options, Resource.String.menu_options_icon, Color.Transparent, () =>
+            var optionsItem = CreateMenuItem(5, Resource.String.menu_options, Resource.String.menu_options_icon, Color.Transparent, () =>
             {
                 SendButtonEvent(MenuButtonType.OptionsButton, true);
             });
-            _radialMenu.Items.Add(settingsItem);
+            _radialMenu.Items.Add(optionsItem);
 
             // The connection mode entry raises MenuButtonType.PaintButton.
-            var sensorSwitchItem = CreateMenuItem(3, Resource.String.menu_connexion_mode, Resource.String.menu_connexion_mode_icon, Color.Transparent, () =>
+            var connectionModeItem = CreateMenuItem(3, Resource.String.menu_connexion_mode, Resource.String.menu_connexion_mode_icon, Color.Transparent, () =>
             {
                 SendButtonEvent(MenuButtonType.PaintButton, true);
             });
-            _radialMenu.Items.Add(sensorSwitchItem);
+            _radialMenu.Items.Add(connectionModeItem);
 
             sfRadialMenuFrame.AddView(_radialMenu);
             this.AddView(sfRadialMenuFrame);

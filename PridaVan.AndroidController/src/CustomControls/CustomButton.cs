@@ -76,16 +76,16 @@ namespace PridaVan.AndroidController.CustomControls
         {
             // Reads the ControllerButton styleable attributes from the XML so Initialize can pick
             // the pressed text size and shadow radius.
-            var styleResId = context.ObtainStyledAttributes(attrs, Resource.Styleable.ControllerButton);
-            Initialize(context, styleResId);
-            styleResId.Recycle();
+            var styledAttributes = context.ObtainStyledAttributes(attrs, Resource.Styleable.ControllerButton);
+            Initialize(context, styledAttributes);
+            styledAttributes.Recycle();
         }
 
         public CustomButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
-            var styleAttribute2 = context.ObtainStyledAttributes(attrs, Resource.Styleable.ControllerButton);
-            Initialize(context, styleAttribute2);
-            styleAttribute2.Recycle();
+            var styledAttributes = context.ObtainStyledAttributes(attrs, Resource.Styleable.ControllerButton);
+            Initialize(context, styledAttributes);
+            styledAttributes.Recycle();
         }
 
         private void Initialize(Context context, TypedArray typeArray)

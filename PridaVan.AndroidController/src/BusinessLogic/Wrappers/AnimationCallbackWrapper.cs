@@ -10,12 +10,12 @@ namespace PridaVan.AndroidController.BusinessLogic.Wrappers
 {
     class AnimationCallbackWrapper : Animatable2AnimationCallback
     {
-        private readonly AnimatedVectorDrawable _animatedVectorDrawableCompat;
+        private readonly AnimatedVectorDrawable _animatedVectorDrawable;
         private readonly Action _onAnimationEnd;
 
-        public AnimationCallbackWrapper(AnimatedVectorDrawable animatedVectorDrawableCompat, Action onAnimationEnd)
+        public AnimationCallbackWrapper(AnimatedVectorDrawable animatedVectorDrawable, Action onAnimationEnd)
         {
-            _animatedVectorDrawableCompat = animatedVectorDrawableCompat;
+            _animatedVectorDrawable = animatedVectorDrawable;
             _onAnimationEnd = onAnimationEnd;
         }
 
