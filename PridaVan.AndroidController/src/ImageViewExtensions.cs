@@ -30,8 +30,7 @@ public static class ImageViewExtensions
         // On API 23 and later this method changes nothing.
         if ((int)Build.VERSION.SdkInt < 23)
         {
-            var temp = AnimatedVectorDrawableCompat.Create(context, animatedDrawableResourceId);
-            imageView.SetImageDrawable(temp);
+            imageView.SetImageDrawable(AnimatedVectorDrawableCompat.Create(context, animatedDrawableResourceId));
         }
     }
 }

@@ -53,8 +53,7 @@ namespace PridaVan.AndroidController.Controllers
             ButtonType button;
             // The view id, not a tag, decides which button it is; any other id returns without
             // sending anything.
-            var tag = ((sender as Button).Id);
-            switch (tag)
+            switch ((sender as Button).Id)
             {
                 case Resource.Id.buttonA:
                     button = ButtonType.A;

@@ -75,14 +75,12 @@ namespace PridaVan.AndroidController.CustomControls
         {
             _appStateModel = App.Container.Resolve<AppStateModel>();
             var height = context.Resources.DisplayMetrics.HeightPixels;
-            var width = context.Resources.DisplayMetrics.WidthPixels;
-            var density = context.Resources.DisplayMetrics.Density;
 
             // The frame spans the full width and 60% of the screen height in pixels, e.g. a 1920
             // px tall screen gives (int)(1920 * 0.6) = 1152.
             var sfRadialMenuFrame = new FrameLayout(context)
             {
-                LayoutParameters = new FrameLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, (int)((float)height * 0.6))
+                LayoutParameters = new FrameLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, (int)(height * 0.6))
             };
             sfRadialMenuFrame.SetBackgroundColor(Color.Transparent);
 

@@ -94,8 +94,7 @@ namespace PridaVan.AndroidController.CustomControls
                     _activePointersStore.ActivePointersIds.Remove(e.GetPointerId(0));
                     return false;
                 case MotionEventActions.PointerUp:
-                    var actionIndex2 = e.ActionIndex;
-                    _activePointersStore.ActivePointersIds.Remove(e.GetPointerId(actionIndex2));
+                    _activePointersStore.ActivePointersIds.Remove(e.GetPointerId(e.ActionIndex));
                     return false;
                 // A cancel ends the whole gesture, so no pointer stays tracked.
                 case MotionEventActions.Cancel:

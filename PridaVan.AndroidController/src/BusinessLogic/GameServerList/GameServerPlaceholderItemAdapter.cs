@@ -51,9 +51,8 @@ namespace PridaVan.AndroidController.BusinessLogic.GameServerList
             // skipped.
             if (img.Drawable is AnimatedVectorDrawableCompat drawableCompat)
             {
-                var anim = (AnimatedVectorDrawableCompat) img.Drawable;
-                anim.RegisterAnimationCallback(new AnimationCallbackCompatWrapper(drawableCompat, () => drawableCompat.Start()));
-                anim.Start();
+                drawableCompat.RegisterAnimationCallback(new AnimationCallbackCompatWrapper(drawableCompat, () => drawableCompat.Start()));
+                drawableCompat.Start();
 
                 return view;
             }
@@ -62,9 +61,8 @@ namespace PridaVan.AndroidController.BusinessLogic.GameServerList
             // without animation.
             if (img.Drawable is Android.Graphics.Drawables.AnimatedVectorDrawable drawable)
             {
-                var anim = (Android.Graphics.Drawables.AnimatedVectorDrawable) img.Drawable;
-                anim.RegisterAnimationCallback(new AnimationCallbackWrapper(drawable, () => drawable.Start()));
-                anim.Start();
+                drawable.RegisterAnimationCallback(new AnimationCallbackWrapper(drawable, () => drawable.Start()));
+                drawable.Start();
             }
 
             return view;
