@@ -39,7 +39,7 @@ namespace PridaVan.AndroidController.BusinessLogic
                 var isWifiConnected = Connectivity.ConnectionProfiles.Contains(ConnectionProfile.WiFi);
                 if (!isWifiConnected)
                 {
-                    return false; ;
+                    return false;
                 }
 
                 // Acquiring a multicast lock makes the Wi-Fi stack pass multicast packets to the

@@ -264,7 +264,7 @@ namespace PridaVan.AndroidController.CustomControls
             v.GetLocationOnScreen(coords);
             // Grab offset inside the knob in screen terms, kept so the knob does not jump to the
             // finger on the first Move.
-            _xInView = e.GetRawXCompat(pointerIndex) - coords[0];;
+            _xInView = e.GetRawXCompat(pointerIndex) - coords[0];
             _yInView = e.GetRawYCompat(pointerIndex) - coords[1];
 
             return true;
