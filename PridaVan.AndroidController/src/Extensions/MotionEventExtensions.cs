@@ -13,7 +13,7 @@ namespace PridaVan.AndroidController.Extensions
     public static class MotionEventExtensions
     {
         /// <summary>
-        /// Gets raw Х coordinate for pointerIndex
+        /// Gets raw X coordinate for pointerIndex
         /// </summary>
         /// <param name="e"></param>
         /// <param name="pointerIndex"></param>
@@ -38,7 +38,7 @@ namespace PridaVan.AndroidController.Extensions
         }
 
         /// <summary>
-        ///  Gets raw У coordinate for pointerIndex
+        ///  Gets raw Y coordinate for pointerIndex
         /// </summary>
         /// <param name="e"></param>
         /// <param name="pointerIndex"></param>
