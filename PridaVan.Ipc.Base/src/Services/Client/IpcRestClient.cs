@@ -32,8 +32,8 @@ namespace PridaVan.Ipc.Base.Services.Client
               .SendMoreFrame(id, 1)
               .SendFrame(bytes);
 
-            byte[] ba = _requestSocket.ReceiveFrameBytes();
-            return _serializer.BytesToMessage<TResponse>(ba);
+            byte[] responseBytes = _requestSocket.ReceiveFrameBytes();
+            return _serializer.BytesToMessage<TResponse>(responseBytes);
         }
 
         public void Request<TRequest>(TRequest request)
@@ -59,9 +59,9 @@ namespace PridaVan.Ipc.Base.Services.Client
               .SendMoreFrame(id, 1)
               .TrySendFrame(bytes);
 
-            if (_requestSocket.TryReceiveFrameBytes(timeout, out byte[] ba))
+            if (_requestSocket.TryReceiveFrameBytes(timeout, out byte[] responseBytes))
             {
-                response = _serializer.BytesToMessage<TResponse>(ba);
+                response = _serializer.BytesToMessage<TResponse>(responseBytes);
                 return true;
             }
             ReopenSocket();
@@ -84,9 +84,9 @@ namespace PridaVan.Ipc.Base.Services.Client
                 return false;
             }
             
-            if (_requestSocket.TryReceiveSignal(timeout, out bool val))
+            if (_requestSocket.TryReceiveSignal(timeout, out bool signal))
             {
-                if (!val)
+                if (!signal)
                     throw new Exception("IPC server errors");
                 return true;
             }

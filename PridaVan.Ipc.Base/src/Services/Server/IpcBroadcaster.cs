@@ -69,9 +69,9 @@ namespace PridaVan.Ipc.Base.Services.Server
 
                     }
 
-                    NetMQTimer m_timer = new NetMQTimer(TimeSpan.FromSeconds(5));
+                    NetMQTimer timer = new NetMQTimer(TimeSpan.FromSeconds(5));
 
-                    m_timer.Elapsed += (sender, args) =>
+                    timer.Elapsed += (sender, args) =>
                     {
                         try
                         {
@@ -87,7 +87,7 @@ namespace PridaVan.Ipc.Base.Services.Server
                         }
                     };
                     
-                    _poller.Add(m_timer);
+                    _poller.Add(timer);
                     _poller.Run();
                 }
             }

@@ -36,14 +36,14 @@ namespace PridaVan.Ipc.Base.Services.Server
 
         private void ServerThreadBody()
         {
-            using (var puber = new XPublisherSocket())
+            using (var pub = new XPublisherSocket())
             {
                 using (var sub = new XSubscriberSocket())
                 {
-                    puber.Bind(_backSocketAddress);
+                    pub.Bind(_backSocketAddress);
                     sub.Bind(_frontSocketAddress);
 
-                    _proxy = new Proxy(sub, puber);
+                    _proxy = new Proxy(sub, pub);
                     _proxy.Start();
                 }
             }
