@@ -76,7 +76,6 @@ namespace PridaVan.Ipc.Base.Services.Server
                             continue;
                         }
 
-                        var topicX = msg[0].Buffer;
                         byte[] type = msg[1].Buffer;
                         byte[] data = msg[2].Buffer;
 
