@@ -129,7 +129,7 @@ namespace PridaVan.Ipc.Base.Services.Client
             TBroadcastDto broadcastMessage;
             try
             {
-                broadcastMessage = _serializer.BytesToMessage<TBroadcastDto>(msg.Bytes) as TBroadcastDto;
+                broadcastMessage = _serializer.BytesToMessage<TBroadcastDto>(msg.Bytes);
             }
             catch (Exception ex)
             {
