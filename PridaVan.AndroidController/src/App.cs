@@ -30,6 +30,7 @@ using PridaVan.AndroidController.Fragments.MainDialogs.SelectTheme;
 using PridaVan.AndroidController.Fragments.MainDialogs.StartGuide;
 using PridaVan.AndroidController.Fragments.Other;
 using PridaVan.Common;
+using PridaVan.Ipc.Base;
 using PridaVan.Ipc.Base.Abstraction;
 using PridaVan.Ipc.Base.Services.Client;
 using PridaVan.Ipc.Base.Serializer;
@@ -90,12 +91,12 @@ namespace PridaVan.AndroidController
             // gets its own instance.
             builder.RegisterType<IpcProtobufSerializer>().As<IIpcSerializer>();
            
-            // TypedParameter matches constructor parameters by type, so 48999 goes to the
+            // TypedParameter matches constructor parameters by type, so IpcConstants.UdpPort goes to the
             // listener's int parameter and false to its bool parameter; a constructor with two int
             // or two bool parameters would get the same value in both.
             builder.RegisterType<IpcBroadcastListener<ServerBroadcastDto>>()
                 .As<PridaVan.Ipc.Base.Abstraction.IIpcBroadcastListener<ServerBroadcastDto>>()
-                .WithParameter(new TypedParameter(typeof(int), 48999))
+                .WithParameter(new TypedParameter(typeof(int), IpcConstants.UdpPort))
                 .WithParameter(new TypedParameter(typeof(bool), false));
             builder.RegisterType<IpcRestClient>().As<PridaVan.Ipc.Base.Abstraction.IIpcRestClient>();
             builder.RegisterType<IpcPushClient>().As<PridaVan.Ipc.Base.Abstraction.IIpcPushClient>();
