@@ -847,10 +847,10 @@ namespace XamSvg
                     return null;
                 }
 
-                if (imageTemp_ is SvgPictureDrawable n)
+                if (imageTemp_ is SvgPictureDrawable pictureDrawable)
                 {
-                    n.TraceEnabled = TraceEnabled;
-                    n.SvgId = SvgId;
+                    pictureDrawable.TraceEnabled = TraceEnabled;
+                    pictureDrawable.SvgId = SvgId;
                 }
 
                 // Selected and disabled variants are built only when their mapper is set.
@@ -865,10 +865,10 @@ namespace XamSvg
                         return null;
                     }
 
-                    if (selectedTemp_ is { } m)
+                    if (selectedTemp_ is { })
                     {
-                        m.TraceEnabled = TraceEnabled;
-                        m.SvgId = SvgId;
+                        selectedTemp_.TraceEnabled = TraceEnabled;
+                        selectedTemp_.SvgId = SvgId;
                     }
                 }
 
@@ -881,10 +881,10 @@ namespace XamSvg
                         return null;
                     }
 
-                    if (disabledTemp_ is { } l)
+                    if (disabledTemp_ is { })
                     {
-                        l.TraceEnabled = TraceEnabled;
-                        l.SvgId = SvgId;
+                        disabledTemp_.TraceEnabled = TraceEnabled;
+                        disabledTemp_.SvgId = SvgId;
                     }
                 }
             }
