@@ -28,7 +28,7 @@ public static class ImageViewExtensions
     public static void SetRepeatedAnimatedVectorDrawableForAndroid5(this ImageView imageView, Android.Content.Context context, int animatedDrawableResourceId)
     {
         // On API 23 and later this method changes nothing.
-        if ((int)Build.VERSION.SdkInt < 23)
+        if (Build.VERSION.SdkInt < BuildVersionCodes.M)
         {
             imageView.SetImageDrawable(AnimatedVectorDrawableCompat.Create(context, animatedDrawableResourceId));
         }

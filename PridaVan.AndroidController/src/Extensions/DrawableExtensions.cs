@@ -16,7 +16,7 @@ namespace PridaVan.AndroidController.Extensions
         {
             // BlendModeColorFilter exists from API 29; older versions use the PorterDuff overload,
             // here with SrcIn where the newer branch uses SrcAtop.
-            if ((int)Build.VERSION.SdkInt >= 29)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Q)
             {
                 drawable.SetColorFilter(new BlendModeColorFilter(color, BlendMode.SrcAtop));
             }

@@ -20,7 +20,7 @@ namespace PridaVan.AndroidController.Extensions
         /// <returns></returns>
         public static float GetRawXCompat(this MotionEvent e, int pointerIndex)
         {
-            if ((int)Build.VERSION.SdkInt < 29)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Q)
             {
                 // A negative index yields float.MinValue instead of a coordinate.
                 if (pointerIndex < 0)
@@ -45,7 +45,7 @@ namespace PridaVan.AndroidController.Extensions
         /// <returns></returns>
         public static float GetRawYCompat(this MotionEvent e, int pointerIndex)
         {
-            if ((int)Build.VERSION.SdkInt < 29)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Q)
             {
                 if (pointerIndex < 0)
                     return float.MinValue;

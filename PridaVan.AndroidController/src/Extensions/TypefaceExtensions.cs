@@ -16,7 +16,7 @@ namespace PridaVan.AndroidController.Extensions
     {
         public static void SetupIconTypeFaceForApiLess26(this View view, Android.Content.Context context, int iconId)
         {
-            if ((int)Build.VERSION.SdkInt < 26)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.O)
             {
                 // iconId must name a TextView inside view; otherwise FindViewById returns null and
                 // the assignment throws.
@@ -26,7 +26,7 @@ namespace PridaVan.AndroidController.Extensions
 
         public static void SetupIconTypeFaceForApiLess26(this TextView textView, Android.Content.Context context)
         {
-            if ((int)Build.VERSION.SdkInt < 26)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.O)
             {
                 textView.Typeface = ResourcesCompat.GetFont(context, Resource.Font.pridavan_android);
             }
